@@ -43,6 +43,9 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> ActiveObjects() => objects.Where(IsLive).ToList();
 
+        public static IEnumerable<GameObject> LoadedRoots() =>
+            objects.Where(g => g.transform.parent is null && loaded.Contains(g.sceneName)).ToList();
+
         public static IEnumerable<GameObject> Roots(string scene) =>
             objects.Where(g => g.transform.parent is null && g.sceneName == scene).ToList();
 
