@@ -24,7 +24,7 @@ namespace UnityEngine
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Object> destroyQueue = new List<Object>();
-        internal static List<string> loaded = new List<string> { DontDestroyScene };
+        internal static List<string> loaded = new List<string>();
         internal static string building;
         internal static string activeScene = DontDestroyScene;
         internal static List<SceneManagement.AsyncOperationLoad> loads = new List<SceneManagement.AsyncOperationLoad>();
@@ -38,13 +38,14 @@ namespace UnityEngine
             objects.Add(go);
         }
 
-        internal static bool IsLive(GameObject go) =>
-            !go.destroyed && go.activeInHierarchy && loaded.Contains(go.Root.sceneName);
+        internal static bool IsLoaded(string scene) => scene == DontDestroyScene || loaded.Contains(scene);
+
+        internal static bool IsLive(GameObject go) => !go.destroyed && go.activeInHierarchy && IsLoaded(go.Root.sceneName);
 
         public static IEnumerable<GameObject> ActiveObjects() => objects.Where(IsLive).ToList();
 
         public static IEnumerable<GameObject> LoadedRoots() =>
-            objects.Where(g => g.transform.parent is null && loaded.Contains(g.sceneName)).ToList();
+            objects.Where(g => g.transform.parent is null && IsLoaded(g.sceneName)).ToList();
 
         public static IEnumerable<GameObject> Roots(string scene) =>
             objects.Where(g => g.transform.parent is null && g.sceneName == scene).ToList();
@@ -304,10 +305,10 @@ namespace UnityEngine
 
         internal static void UnloadScene(string name)
         {
-            if (name == DontDestroyScene || !loaded.Contains(name)) return;
+            if (!loaded.Contains(name)) return;
             foreach (GameObject root in Roots(name)) DestroyNow(root);
             loaded.Remove(name);
-            if (activeScene == name) activeScene = loaded.Last();
+            if (activeScene == name) activeScene = loaded.LastOrDefault() ?? DontDestroyScene;
         }
 
         public static void PressMouse() => Input.mouseDown = true;

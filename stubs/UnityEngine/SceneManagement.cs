@@ -24,7 +24,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
 
-        public bool isLoaded => name != null && EngineHost.loaded.Contains(name);
+        public bool isLoaded => name != null && EngineHost.IsLoaded(name);
     }
 
     internal sealed class AsyncOperationLoad : AsyncOperation
