@@ -19,8 +19,8 @@ public static class Scenes
         EngineHost.Builders["CacheScene"] = BuildCache;
         EngineHost.Builders["Titlescene"] = () => Add<TitleScript>(Go("Title"));
         EngineHost.Builders["MAINscene"] = BuildMain;
-        EngineHost.Builders["FOODscene"] = BuildFood;
-        EngineHost.Builders["ITEMscene"] = BuildItem;
+        EngineHost.Builders["FOODscene"] = () => BuildShop<FOODsceneScript, FoodPartsScript>(false);
+        EngineHost.Builders["ITEMscene"] = () => BuildShop<ITEMsceneScript, ItemPartsScript>(true);
         EngineHost.Builders["ZUKANscene"] = BuildZukan;
         EngineHost.Builders["ALBUMscene"] = BuildAlbum;
         EngineHost.Builders["LogPushExample"] = BuildLogPush;
@@ -236,36 +236,23 @@ public static class Scenes
         return dialog;
     }
 
-    static void BuildFood()
+    /// <summary>FOODscene and ITEMscene: the same layout; the item shop also shows each item's big picture.</summary>
+    static void BuildShop<TScene, TParts>(bool visual) where TScene : MonoBehaviour where TParts : MonoBehaviour
     {
         GameObject root = Go("root");
-        FOODsceneScript food = Add<FOODsceneScript>(root);
-        food._SVcontent = ScrollContent(root, 2, 540f, 250f);
+        dynamic shop = Add<TScene>(root);
+        shop._SVcontent = ScrollContent(root, 2, 540f, 250f);
         Txt(root, "PageVal");
-        food._dialog = ShopDialog(root, false);
-        food._conf = Panel(root, "Conf");
-        Txt(food._conf, "Text");
-        food._UIparent = Go("UI", root);
+        shop._dialog = ShopDialog(root, visual);
+        GameObject conf = Panel(root, "Conf");
+        Txt(conf, "Text");
+        shop._conf = conf;
+        shop._UIparent = Go("UI", root);
         GameObject prefabs = Go("prefabs", root, false);
-        food._parts = ShopParts(prefabs, false);
-        Add<FoodPartsScript>(food._parts);
-        food._dummy = Go("Dummy", prefabs);
-    }
-
-    static void BuildItem()
-    {
-        GameObject root = Go("root");
-        ITEMsceneScript item = Add<ITEMsceneScript>(root);
-        item._SVcontent = ScrollContent(root, 2, 540f, 250f);
-        Txt(root, "PageVal");
-        item._dialog = ShopDialog(root, true);
-        item._conf = Panel(root, "Conf");
-        Txt(item._conf, "Text");
-        item._UIparent = Go("UI", root);
-        GameObject prefabs = Go("prefabs", root, false);
-        item._parts = ShopParts(prefabs, true);
-        Add<ItemPartsScript>(item._parts);
-        item._dummy = Go("Dummy", prefabs);
+        GameObject parts = ShopParts(prefabs, visual);
+        Add<TParts>(parts);
+        shop._parts = parts;
+        shop._dummy = Go("Dummy", prefabs);
     }
 
     static void BuildZukan()

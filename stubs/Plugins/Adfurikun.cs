@@ -8,11 +8,8 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
 {
     public enum ADF_MovieStatus
     {
-        NotPrepared,
-        PrepareSuccess,
         PLAYING,
         FINISH_PLAYING,
-        FAILED_PLAYING,
     }
 
     GameObject source;

@@ -41,7 +41,9 @@ namespace NendUnityPlugin.AD
 
         public event EventHandler<NendAdInterstitialShowEventArgs> AdShown;
 
+#pragma warning disable CS0067 // raised when a person taps a shown ad, which nobody does here
         public event EventHandler<NendAdInterstitialClickEventArgs> AdClicked;
+#pragma warning restore CS0067
 
         public void Load(string apiKey, string spotId)
         {

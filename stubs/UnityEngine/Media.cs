@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGB24,
-        RGBA32,
     }
 
     public class Texture2D : Object
@@ -69,11 +68,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public Rect rect { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect };
     }
 
     public class AudioClip : Object

@@ -158,7 +158,7 @@ namespace UnityEngine
             set => localPosition = parentTransform is null ? value : value - parentTransform.position;
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
 

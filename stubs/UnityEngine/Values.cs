@@ -40,8 +40,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
     }
 
     public struct Rect
@@ -110,7 +108,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
     }
 
@@ -135,7 +132,6 @@ namespace UnityEngine
     public enum ScreenOrientation
     {
         Portrait,
-        LandscapeLeft,
     }
 
     public static class Screen
