@@ -24,7 +24,7 @@ public static class Commands
                 return true;
             case "click":
                 Button button = Find(arg)?.GetComponent<Button>();
-                if (button != null && button.gameObject.activeInHierarchy && button.interactable) button.onClick.Invoke();
+                if (button != null && button.gameObject.activeInHierarchy && button.interactable) Safely(button.onClick.Invoke);
                 else Console.WriteLine("cannot click " + arg);
                 break;
             case "send":
@@ -37,7 +37,7 @@ public static class Commands
                 EngineHost.PressKey(KeyCode.Escape);
                 break;
             case "slide":
-                Find(arg).GetComponent<Slider>().value = float.Parse(rest, CultureInfo.InvariantCulture);
+                Safely(() => Find(arg).GetComponent<Slider>().value = float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "type":
                 Find(arg).GetComponent<InputField>().text = rest ?? string.Empty;
@@ -64,6 +64,20 @@ public static class Commands
         }
         EngineHost.Frame();
         return !EngineHost.QuitRequested;
+    }
+
+    /// <summary>Like Unity's event system, logs what a listener throws and goes on.</summary>
+    static void Safely(Action action)
+    {
+        try
+        {
+            action();
+        }
+        catch (Exception e)
+        {
+            EngineHost.Errors.Add(e);
+            Console.WriteLine(e);
+        }
     }
 
     static object Argument(string rest)
