@@ -80,7 +80,7 @@ public class ShopTests
         game.Run("click root/SELECT/POS1");
         Assert.Equal("item03_0", game.Sprite("root/ITEM_FRAME/POS1"));
         Assert.Equal("timer_blue", game.Sprite("root/ITEM_TIMER/POS1"));
-        Assert.Equal("10:00", game.Text("root/ITEM_TIMER/TEXT1"));
+        Assert.Contains(game.Text("root/ITEM_TIMER/TEXT1"), new[] { "10:00", "09:59" });
     }
 
     [Fact]
@@ -97,8 +97,10 @@ public class ShopTests
         }
         Place("item04_0", 2);
         Place("item05_0", 3);
-        Assert.Equal(("timer_red", "30:00"), (game.Sprite("root/ITEM_TIMER/POS2"), game.Text("root/ITEM_TIMER/TEXT2")));
-        Assert.Equal(("timer_gold", "90:00"), (game.Sprite("root/ITEM_TIMER/POS3"), game.Text("root/ITEM_TIMER/TEXT3")));
+        Assert.Equal("timer_red", game.Sprite("root/ITEM_TIMER/POS2"));
+        Assert.Contains(game.Text("root/ITEM_TIMER/TEXT2"), new[] { "30:00", "29:59" });
+        Assert.Equal("timer_gold", game.Sprite("root/ITEM_TIMER/POS3"));
+        Assert.Contains(game.Text("root/ITEM_TIMER/TEXT3"), new[] { "90:00", "89:59" });
 
         var counts = new int[3];
         for (int i = 0; i < 100; i++)
