@@ -47,7 +47,7 @@ namespace UnityEngine
         public static IEnumerable<GameObject> LoadedRoots() =>
             objects.Where(g => g.transform.parent is null && IsLoaded(g.sceneName)).ToList();
 
-        public static IEnumerable<GameObject> Roots(string scene) =>
+        internal static IEnumerable<GameObject> Roots(string scene) =>
             objects.Where(g => g.transform.parent is null && g.sceneName == scene).ToList();
 
         static IEnumerable<GameObject> Subtree(GameObject go) =>
