@@ -20,7 +20,7 @@ public static class Commands
         switch (words[0])
         {
             case "show":
-                foreach (GameObject go in arg is null ? Roots() : new[] { Find(arg) }) Show(go, 0);
+                foreach (GameObject go in arg is null ? EngineHost.LoadedRoots() : new[] { Find(arg) }) Show(go, 0);
                 return true;
             case "click":
                 Button button = Find(arg)?.GetComponent<Button>();
@@ -86,8 +86,6 @@ public static class Commands
         if (parts.Length < 2) return null;
         return int.TryParse(parts[1], out int number) ? number : parts[1];
     }
-
-    static IEnumerable<GameObject> Roots() => EngineHost.ActiveObjects().Where(g => g.transform.parent == null);
 
     public static GameObject Find(string path)
     {
