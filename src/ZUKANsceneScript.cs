@@ -311,6 +311,7 @@ public class ZUKANsceneScript : MonoBehaviour
 			// 不明
 			Utility.setChildComponentText(_dialog, "Title", "???");
 			Utility.setChildComponentText(_dialog, "Text1", "???");
+			Utility.setChildComponentText(_dialog, "Text2", "???");
 
 			// 最新ならしるし
 			Transform tr1 = _dialog.transform.FindChild("Image3");

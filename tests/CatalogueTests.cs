@@ -34,7 +34,8 @@ public class CatalogueTests
         Assert.Equal("item_lost_04", game.Sprite("root/Dialog/Image2"));
 
         game.Run("send root diaLogR");
-        Assert.Equal(("???", "???", "???"), (game.Text("root/Dialog/Title"), game.Text("root/Dialog/Text4"), game.Text("root/Dialog/Text5")));
+        Assert.Equal(new[] { "???", "???", "???", "???", "???" },
+            new[] { "Title", "Text1", "Text2", "Text4", "Text5" }.Select(t => game.Text("root/Dialog/" + t)));
         Assert.True(game.Active("root/Dialog/Image3"));
         Assert.Equal(2, Game.Global.getAlbumIndex());
         game.Run("send root diaLogL");
