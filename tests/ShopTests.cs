@@ -7,7 +7,7 @@ public class ShopTests
     const string Rows = "root/ScrollView/Viewport/Content/Parts(Clone)";
 
     [Fact]
-    public void G5_food_shop_lists_pages_and_sells_or_says_there_are_not_enough_seals()
+    public void G5_food_shop_lists_pages_keeps_its_page_and_sells_or_says_there_are_not_enough_seals()
     {
         using var game = new Game();
         game.ToMain();
@@ -19,6 +19,12 @@ public class ShopTests
         Assert.Equal(new[] { "Name", "Flower", "FlowerVal", "Image", "Button0", "Button1" }, game.ActiveChildren($"{Rows}#1"));
         Assert.Equal("1/2", game.Text("root/PageVal"));
         game.Run("send root R");
+        Assert.Equal("2/2", game.Text("root/PageVal"));
+        game.Run("send root gotoMAINscene");
+        game.WaitFor("MAINscene");
+        game.Restart();
+        game.ToMain();
+        game.Menu("Button1", "FOODscene");
         Assert.Equal("2/2", game.Text("root/PageVal"));
         game.Run("send root L");
         Assert.Equal("1/2", game.Text("root/PageVal"));

@@ -82,8 +82,10 @@ public static class Scenes
     /// <summary>A ScrollRect, its viewport one page wide and the grid content inside.</summary>
     static GameObject ScrollContent(GameObject root, int rows, float pageWidth, float cellWidth)
     {
-        GameObject viewport = Go("Viewport", Add<ScrollRect>(Go("ScrollView", root)).gameObject, width: pageWidth, height: 800f);
+        ScrollRect scroll = Add<ScrollRect>(Go("ScrollView", root));
+        GameObject viewport = Go("Viewport", scroll.gameObject, width: pageWidth, height: 800f);
         GameObject content = Go("Content", viewport);
+        scroll.content = (RectTransform)content.transform;
         GridLayoutGroup grid = Add<GridLayoutGroup>(content);
         grid.cellSize = new Vector2(cellWidth, 250f);
         grid.spacing = new Vector2(20f, 20f);

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.UI, UnityEngine.Events and UnityEngine.EventSystems: the components and
 // events the scripts use. GridLayoutGroup lays its children out in columns of constraintCount rows
-// and sizes its RectTransform past its parent's width, as a content size fitter does.
+// and sizes its RectTransform past its parent's width, as a content size fitter does; ScrollRect
+// scrolls its content across that width, rebuilding the grid's layout first as Unity does.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -126,7 +127,32 @@ namespace UnityEngine.UI
 
     public class ScrollRect : EventSystems.UIBehaviour
     {
-        public float horizontalNormalizedPosition { get; set; }
+        public RectTransform content { get; set; }
+
+        /// <summary>How far the content is scrolled, from 0 (first page) to 1 (last); setting it moves the content there.</summary>
+        public float horizontalNormalizedPosition
+        {
+            get
+            {
+                float hidden = HiddenWidth();
+                return hidden <= 0f ? 0f : -content.localPosition.x / hidden;
+            }
+            set
+            {
+                float hidden = HiddenWidth();
+                if (hidden <= 0f || !float.IsFinite(value)) return;
+                Vector3 position = content.localPosition;
+                position.x = -value * hidden;
+                content.localPosition = position;
+            }
+        }
+
+        /// <summary>The content's width past the view, once the layout is rebuilt.</summary>
+        float HiddenWidth()
+        {
+            content.GetComponent<GridLayoutGroup>()?.SetLayout();
+            return content.sizeDelta.x;
+        }
     }
 
     public class GridLayoutGroup : EventSystems.UIBehaviour
@@ -137,7 +163,9 @@ namespace UnityEngine.UI
 
         public int constraintCount { get; set; } = 1;
 
-        void LateUpdate()
+        void LateUpdate() => SetLayout();
+
+        internal void SetLayout()
         {
             int columns = (transform.childCount + constraintCount - 1) / constraintCount;
             var parent = (RectTransform)transform.parent;
