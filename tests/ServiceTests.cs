@@ -31,8 +31,7 @@ public class ServiceTests
             Assert.Contains(call, game.Lines);
         }
 
-        game.Run("send AdBanner ADGBrowserShow x", "send AdBanner imobileSdkAdsSpotDidClick x");
-        GameObject.Find("NendAdInterstitial_Interface").GetComponent<NendAdInterstitial_Interface>().OnClickInterstitialAd(null, null);
+        game.Run("send AdBanner ADGBrowserShow x", "send AdBanner imobileSdkAdsSpotDidClick x", "tap ad");
         game.Run("pause");
         foreach (string call in new[]
         {

@@ -1,4 +1,4 @@
-// The player's typed commands (one a line, one frame after each): show, click, send, tap, key,
+// The player's typed commands (one a line, one frame after each): show, click, send, tap [ad], key,
 // slide, type, gui, wait, pause, resume, quit. PATH is slash-separated names from a root; name#N
 // picks the N-th child of that name.
 using System;
@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using NendUnityPlugin.AD;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,7 +29,10 @@ public static class Commands
                 else Console.WriteLine("cannot click " + arg);
                 break;
             case "send":
-                Find(arg).SendMessage(rest.Split(' ')[0], Argument(rest));
+                Find(arg)?.SendMessage(rest.Split(' ')[0], Argument(rest));
+                break;
+            case "tap" when arg == "ad":
+                NendAdInterstitial.Instance.TapShownAd();
                 break;
             case "tap":
                 EngineHost.PressMouse();
@@ -40,7 +44,7 @@ public static class Commands
                 Safely(() => Find(arg).GetComponent<Slider>().value = float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "type":
-                Find(arg).GetComponent<InputField>().text = rest ?? string.Empty;
+                Find(arg)?.GetComponent<InputField>().text = rest ?? string.Empty;
                 break;
             case "gui":
                 EngineHost.PressGui(line.Trim().Substring(4));
@@ -113,6 +117,7 @@ public static class Commands
         if (go.GetComponent<Text>() is Text text) line += text.enabled ? " \"" + text.text.Replace("\n", "\\n") + "\"" : " [hidden]";
         if (go.GetComponent<InputField>() is InputField field) line += " \"" + field.text + "\"";
         if (go.GetComponent<Image>() is Image image) line += image.enabled ? (image.sprite != null ? " [" + image.sprite.name + "]" : "") : " [hidden]";
+        if (go.GetComponent<Image>() is Image tinted && !tinted.color.Equals(Color.white)) line += " " + tinted.color;
         if (go.GetComponent<Button>() is Button button && !button.interactable) line += " (disabled)";
         if (go.GetComponent<Slider>() is Slider slider) line += " =" + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
         Console.WriteLine(line);

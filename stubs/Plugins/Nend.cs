@@ -1,5 +1,6 @@
-// Stand-in for the nend interstitial SDK (NendUnityPlugin): Load raises AdLoaded with SUCCESS and
-// Show raises AdShown, each call printed. Ads are a service and are not rebuilt.
+// Stand-in for the nend interstitial SDK (NendUnityPlugin): Load raises AdLoaded with SUCCESS,
+// Show raises AdShown and a tap on the shown ad (the player's `tap ad`) raises AdClicked, each call
+// printed. Ads are a service and are not rebuilt.
 using System;
 using UnityEngine;
 
@@ -41,9 +42,9 @@ namespace NendUnityPlugin.AD
 
         public event EventHandler<NendAdInterstitialShowEventArgs> AdShown;
 
-#pragma warning disable CS0067 // raised when a person taps a shown ad, which nobody does here
         public event EventHandler<NendAdInterstitialClickEventArgs> AdClicked;
-#pragma warning restore CS0067
+
+        bool shown;
 
         public void Load(string apiKey, string spotId)
         {
@@ -54,7 +55,17 @@ namespace NendUnityPlugin.AD
         public void Show(string spotId)
         {
             Debug.Log($"NendAdInterstitial.Show({spotId})");
+            shown = true;
             AdShown?.Invoke(this, new NendAdInterstitialShowEventArgs());
+        }
+
+        /// <summary>A person taps the ad being shown, which leaves the ad; without a shown ad nothing happens.</summary>
+        public void TapShownAd()
+        {
+            Debug.Log(shown ? "NendAdInterstitial: the shown ad is tapped" : "NendAdInterstitial: no ad is shown");
+            if (!shown) return;
+            shown = false;
+            AdClicked?.Invoke(this, new NendAdInterstitialClickEventArgs());
         }
     }
 }

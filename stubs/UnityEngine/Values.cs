@@ -70,6 +70,8 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f);
 
         public static Color black => new Color(0f, 0f, 0f);
+
+        public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
     }
 
     public static class Mathf
