@@ -66,7 +66,7 @@ public class MainTests
     }
 
     [Fact]
-    public void G8_a_tapped_actor_is_caught_and_its_petals_add_pending_seals_that_fold_in_when_the_counter_hides()
+    public void G8_a_tapped_actor_is_caught_and_its_petals_add_seals_that_the_counter_folds_in_at_its_clip_end()
     {
         using var game = new Game();
         game.ToMain();
@@ -78,11 +78,8 @@ public class MainTests
         Assert.StartsWith("chara_4_", game.Sprite("root/ITEM_FRAME/POS1"));
         game.Frames(150);
         Assert.False(pd.getAppend());
-        Assert.Equal(1005, Game.Global.getAddSEAL());
-        Assert.Equal("+1005", game.Text("root/UI_FLOWER/FlowerPlus"));
-
-        game.Find("root/UI_FLOWER").SetActive(false);
-        Assert.Equal((1005, 0), (Game.Global.getSEAL(), Game.Global.getAddSEAL()));
+        Assert.Equal("+5", game.Text("root/UI_FLOWER/FlowerPlus"));
+        Assert.Equal(("1005", 1005, 0), (game.Text("root/UI_FLOWER/FlowerVal"), Game.Global.getSEAL(), Game.Global.getAddSEAL()));
     }
 
     [Fact]
@@ -110,12 +107,12 @@ public class MainTests
             game.Frames(20);
         }
         Assert.Equal((1, "item_lost_01"), (pd._lostId, game.Sprite("root/ITEM_FRAME/POS1")));
-        int before = Game.Global.getAddSEAL();
+        int before = Game.Global.getSEAL() + Game.Global.getAddSEAL();
         game.Run("click root/ITEM_FRAME/POS1");
         Assert.True(Game.Global.getLOSThave("1"));
         Assert.False(pd.getAppend());
         game.Frames(150);
-        Assert.Equal(before + 6, Game.Global.getAddSEAL());
+        Assert.Equal(before + 6, Game.Global.getSEAL() + Game.Global.getAddSEAL());
     }
 
     [Fact]
@@ -136,19 +133,19 @@ public class MainTests
         Assert.Equal(("chara_4_1", "サクラともっと遊ぶ？"), (game.Sprite("root/More2/Actor"), game.Text("root/More2/Text1")));
         Assert.NotEqual(game.Sprite("root/More2/Play1"), game.Sprite("root/More2/Play2"));
 
-        int before = Game.Global.getAddSEAL();
+        int before = Game.Global.getSEAL() + Game.Global.getAddSEAL();
         game.Run("click root/More2/Button2");
         Assert.False(Game.Global.getPlacement(1).getAppend());
         game.Frames(150);
         if (game.Active("root/MoreSuccess"))
         {
             Assert.Equal("サクラはとても喜んだ！", game.Text("root/MoreSuccess/Text"));
-            Assert.Equal(before + 10, Game.Global.getAddSEAL());
+            Assert.Equal(before + 10, Game.Global.getSEAL() + Game.Global.getAddSEAL());
         }
         else
         {
             Assert.Equal("サクラは帰ってしまった…", game.Text("root/MoreFailed/Text"));
-            Assert.Equal(before, Game.Global.getAddSEAL());
+            Assert.Equal(before, Game.Global.getSEAL() + Game.Global.getAddSEAL());
         }
     }
 

@@ -162,7 +162,8 @@ public static class Scenes
         mainRoot._GoldTimer = Blank("timer_gold");
 
         main._UIflower = Go("UI_FLOWER", root, y: 500f);
-        Add<UIflowerScript>(main._UIflower);
+        Animator flowerAnimator = Add<UIflowerScript>(main._UIflower).GetComponent<Animator>();
+        (flowerAnimator.eventBool, flowerAnimator.eventTime, flowerAnimator.eventMessage) = ("AddFlower", 1.0, "endAddFlower");
         Txt(main._UIflower, "FlowerVal");
         Txt(main._UIflower, "FlowerPlus");
         Img(main._UIflower, "FlowerIcon").transform.localPosition = new Vector3(-200f, 0f, 0f);

@@ -1,6 +1,7 @@
 // Stand-in for the engine's media: Texture2D (PNG in and out through BigGustave; there is no
 // renderer, so ReadPixels gives blank pixels), Sprite, AudioClip, AudioSource (Play, Stop and
-// PlayOneShot print one line each), SpriteRenderer and Animator.
+// PlayOneShot print one line each), SpriteRenderer and Animator (no clips play: a script here, so
+// that it gets the frames, it sends the one clip event that the scene builder gives it).
 using System.Collections.Generic;
 using BigGustave;
 
@@ -112,12 +113,24 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public class Animator : Behaviour
+    public class Animator : MonoBehaviour
     {
         internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         internal double time;
 
+        /// <summary>The clip event as the editor sets it: the bool that plays the clip, the event's time in it and its message.</summary>
+        public string eventBool, eventMessage;
+        public double eventTime;
+
         public void SetBool(string name, bool value) => bools[name] = value;
+
+        void Update()
+        {
+            if (eventMessage is null || !bools.GetValueOrDefault(eventBool)) return;
+            double before = time;
+            time += Time.deltaTime;
+            if (before < eventTime && eventTime <= time) gameObject.SendMessage(eventMessage);
+        }
     }
 }
 
