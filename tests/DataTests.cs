@@ -39,9 +39,10 @@ public class DataTests
     }
 
     [Fact]
-    public void The_tables_read_their_columns_ratios_and_weights_from_the_csv_files()
+    public void The_tables_read_their_columns_ratios_and_weights_from_the_csv_files_and_every_actor_has_a_lost_item()
     {
         using var game = new Game();
+        game.ToMain();
         _ACTOR actors = Game.Global._dataACTOR;
         Assert.Equal(7, actors.size());
         _ACTOR_DATA rose = actors.get(1);
@@ -52,6 +53,7 @@ public class DataTests
         Assert.Equal(0, actors.get(8).ID);
         Assert.Equal(3, actors.getWithName("ヒマワリ").ID);
         Assert.Equal(new[] { 4, 2, 7, 6, 3, 5, 1 }, actors.getSortIdList().Select(a => a.ID));
+        Assert.All(actors.getSortIdList(), a => Assert.True(a.lostName != "" && BUF.Instance.Load("item", $"item_lost_{a.ID:D2}") != null, a.name));
 
         _ITEM_DATA acorn = Game.Global._dataITEM.get(1);
         Assert.Equal(("どんぐり", 0, 60, 30, 10), (acorn.name, acorn._price, acorn._blueRatio, acorn._redRatio, acorn._goldRatio));
