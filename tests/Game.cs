@@ -83,6 +83,9 @@ public sealed class Game : IDisposable
 
     public static _Global Global => _Global.Instance;
 
+    /// <summary>The seals, counted with those still pending at the flower counter.</summary>
+    public static int Seals => Global.getSEAL() + Global.getAddSEAL();
+
     public GameObject Find(string path) => Commands.Find(path);
 
     public T Get<T>(string path) => Find(path).GetComponent<T>();

@@ -107,12 +107,12 @@ public class MainTests
             game.Frames(20);
         }
         Assert.Equal((1, "item_lost_01"), (pd._lostId, game.Sprite("root/ITEM_FRAME/POS1")));
-        int before = Game.Global.getSEAL() + Game.Global.getAddSEAL();
+        int before = Game.Seals;
         game.Run("click root/ITEM_FRAME/POS1");
         Assert.True(Game.Global.getLOSThave("1"));
         Assert.False(pd.getAppend());
         game.Frames(150);
-        Assert.Equal(before + 6, Game.Global.getSEAL() + Game.Global.getAddSEAL());
+        Assert.Equal(before + 6, Game.Seals);
     }
 
     [Fact]
@@ -133,19 +133,19 @@ public class MainTests
         Assert.Equal(("chara_4_1", "サクラともっと遊ぶ？"), (game.Sprite("root/More2/Actor"), game.Text("root/More2/Text1")));
         Assert.NotEqual(game.Sprite("root/More2/Play1"), game.Sprite("root/More2/Play2"));
 
-        int before = Game.Global.getSEAL() + Game.Global.getAddSEAL();
+        int before = Game.Seals;
         game.Run("click root/More2/Button2");
         Assert.False(Game.Global.getPlacement(1).getAppend());
         game.Frames(150);
         if (game.Active("root/MoreSuccess"))
         {
             Assert.Equal("サクラはとても喜んだ！", game.Text("root/MoreSuccess/Text"));
-            Assert.Equal(before + 10, Game.Global.getSEAL() + Game.Global.getAddSEAL());
+            Assert.Equal(before + 10, Game.Seals);
         }
         else
         {
             Assert.Equal("サクラは帰ってしまった…", game.Text("root/MoreFailed/Text"));
-            Assert.Equal(before, Game.Global.getSEAL() + Game.Global.getAddSEAL());
+            Assert.Equal(before, Game.Seals);
         }
     }
 

@@ -32,14 +32,14 @@ public class ShopTests
         game.Run($"click {Rows}#6/Button0", "send root buyItem");
         Assert.Equal("シールの数が足りません…", game.Text("root/Conf/Text"));
         Assert.False(Game.Global.getITEMhave("food03_1"));
-        Assert.Equal(1000, Game.Global.getSEAL() + Game.Global.getAddSEAL());
+        Assert.Equal(1000, Game.Seals);
 
         game.Run("send root closeConf", $"click {Rows}#5/Button0");
         Assert.Equal("ケーキ", game.Text("root/Dialog/Title"));
         game.Run("send root buyItem");
         Assert.Equal("ケーキを購入しました！", game.Text("root/Conf/Text"));
         Assert.True(Game.Global.getITEMhave("food02_1"));
-        Assert.Equal(800, Game.Global.getSEAL() + Game.Global.getAddSEAL());
+        Assert.Equal(800, Game.Seals);
         Assert.Contains("Button2", game.ActiveChildren($"{Rows}#5"));
     }
 
@@ -78,7 +78,7 @@ public class ShopTests
         Assert.Equal("item_big_03", game.Sprite("root/Dialog/Visual"));
         game.Run("send root buyItem", "send root closeConf");
         Assert.True(Game.Global.getITEMhave("item03_0"));
-        Assert.Equal(200, Game.Global.getSEAL() + Game.Global.getAddSEAL());
+        Assert.Equal(200, Game.Seals);
 
         game.Run($"click {Rows}#3/Button0");
         game.WaitFor("MAINscene");
