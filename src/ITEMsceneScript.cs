@@ -26,9 +26,9 @@ public class ITEMsceneScript : MonoBehaviour {
 		_pageWidth	= childWidth * 2.0f;	// 一画面に表示できる品物は8つ
 		// 全体幅
 		int		childLength	= _SVcontent.transform.childCount;
-		// Example: 16 cells make 4 columns, giving (16/4 - 1) * pageWidth = 3 pages of scroll;
+		// Example: 16 cells make 4 columns, two pages, giving (16/4 - 2) * childWidth = 1 page of scroll;
 		// this relies on resetList padding the count to a multiple of four.
-		_fullWidth	= ((childLength / 4) - 1) * _pageWidth;
+		_fullWidth	= Mathf.Max(0.0f, ((childLength / 4) - 2) * childWidth);
 		// スクロールバーのポジションを合わせる
 		Transform	viewPort	= _SVcontent.transform.parent;
 		Transform	scrollView	= viewPort.transform.parent;
@@ -84,8 +84,8 @@ public class ITEMsceneScript : MonoBehaviour {
 			float		target	= (int)((current + _pageWidth * 0.5f) / _pageWidth) * _pageWidth;
 			target	= _fullWidth < target ? _fullWidth:target;
 			current	+= (target - current) * f;
-			// Divides by the full width, so a list of four or fewer cells gives zero here.
-			scollRect.horizontalNormalizedPosition	= current / _fullWidth;
+			// A list of one page or less has no full width to divide by and stays at zero.
+			scollRect.horizontalNormalizedPosition	= 0.0f < _fullWidth ? current / _fullWidth : 0.0f;
 		}
 	}
 	//------------------------------------------------------

@@ -72,6 +72,8 @@ public class ShopTests
         game.ToMain();
         Game.Place(2, "item02_0", actorId: 3);
         game.Menu("Button2", "ITEMscene");
+        game.Run("send root R");
+        Assert.Equal("1/1", game.Text("root/PageVal"));
         Assert.Equal("ティーカップ", game.Text($"{Rows}#3/Name"));
         Assert.Equal("item_big_03", game.Sprite($"{Rows}#3/Visual"));
         game.Run($"click {Rows}#3/Button0");

@@ -239,12 +239,12 @@ public static class Scenes
         return dialog;
     }
 
-    /// <summary>FOODscene and ITEMscene: the same layout; the item shop also shows each item's big picture.</summary>
+    /// <summary>FOODscene and ITEMscene: the same layout; the item shop also shows each item's big picture, and four rows (eight items a page) where the food shop has two.</summary>
     static void BuildShop<TScene, TParts>(bool visual) where TScene : MonoBehaviour where TParts : MonoBehaviour
     {
         GameObject root = Go("root");
         dynamic shop = Add<TScene>(root);
-        shop._SVcontent = ScrollContent(root, 2, 540f, 250f);
+        shop._SVcontent = ScrollContent(root, visual ? 4 : 2, 540f, 250f);
         Txt(root, "PageVal");
         shop._dialog = ShopDialog(root, visual);
         GameObject conf = Panel(root, "Conf");

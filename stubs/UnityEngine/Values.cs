@@ -80,6 +80,8 @@ namespace UnityEngine
 
         public static float Min(float a, float b) => Math.Min(a, b);
 
+        public static float Max(float a, float b) => Math.Max(a, b);
+
         public static float Cos(float f) => (float)Math.Cos(f);
 
         public static float Sin(float f) => (float)Math.Sin(f);
