@@ -38,7 +38,7 @@ public class ALBUMsceneScript : MonoBehaviour
 		_pageWidth=pitch;
 		int count=_SVcontent.transform.childCount;
 		// Scroll range in part widths; for example 9 children give (3-1)*pitch. It becomes 0 with
-		// fewer than 6 children, which LateUpdate then divides by.
+		// fewer than 6 children, and LateUpdate then keeps the position at 0.
 		_fullWidth=(count/3-1)*_pageWidth;
 	}
 
@@ -143,7 +143,7 @@ public class ALBUMsceneScript : MonoBehaviour
 			float tar=(float)((int)((x + _pageWidth * 0.5f) / _pageWidth)) * _pageWidth;
 			tar=(_fullWidth<tar)?_fullWidth:tar;
 			x+=(tar-x)*speed;
-			scroll.horizontalNormalizedPosition=x/_fullWidth;
+			scroll.horizontalNormalizedPosition=(0<_fullWidth)?x/_fullWidth:0;
 		}
 	}
 

@@ -124,8 +124,8 @@ public class FOODsceneScript : MonoBehaviour
 			float value2 = ((int)((value1 + (_pageWidth * 0.5f)) / _pageWidth)) * _pageWidth;
 			value2 = (_fullWidth < value2) ? _fullWidth : value2;
 			value1 += ((value2 - value1) * speed);
-			// A _fullWidth of 0, from four or fewer cells, makes this division non-finite.
-			mResultSV.horizontalNormalizedPosition = (value1 / _fullWidth);
+			// A _fullWidth of 0, from four or fewer cells, leaves the position at zero.
+			mResultSV.horizontalNormalizedPosition = (0f < _fullWidth) ? (value1 / _fullWidth) : 0f;
 
 
 
