@@ -151,9 +151,12 @@ public class Utility
 			foreach (string s_line in ss_buffer)
 			{
 				// A quoted field has its quotes removed, and its embedded newlines become "_", so
-				// the field stays on one line.
+				// the field stays on one line; a newline after its closing quote still ends the record.
 				if (s_line.StartsWith("\""))
-					sb.Append(s_line.Replace("\"", string.Empty).Replace("\n", "_"));
+				{
+					int close = s_line.IndexOf('"', 1) < 0 ? s_line.Length : s_line.LastIndexOf('"') + 1;
+					sb.Append(s_line.Substring(0, close).Replace("\"", string.Empty).Replace("\n", "_") + s_line.Substring(close));
+				}
 				else
 					sb.Append(s_line);
 				

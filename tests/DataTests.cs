@@ -30,11 +30,11 @@ public class DataTests
     }
 
     [Fact]
-    public void LoadTextFile_keys_numbered_lines_and_folds_colons_tildes_and_quoted_newlines()
+    public void LoadTextFile_keys_numbered_lines_and_folds_colons_tildes_and_quoted_newlines_up_to_the_closing_quote()
     {
         using var game = new Game("AdtechStudio");
         Dictionary<string, string> map = Utility.LoadTextFile("csv/text.csv");
-        Assert.Equal(new Dictionary<string, string> { ["DAT1"] = "a;b:two_lines:z", ["DAT2"] = "2~5:x:y:", ["SIZE"] = "2" }, map);
+        Assert.Equal(new Dictionary<string, string> { ["DAT1"] = "a;b:two_lines:z", ["DAT3"] = "c:last_one", ["DAT2"] = "2~5:x:y:", ["SIZE"] = "3" }, map);
         Assert.Null(Utility.LoadTextFile("csv/missing.csv"));
     }
 
