@@ -36,9 +36,14 @@ public class NendAdInterstitial_Interface : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// The Android arrays are always used; the iOS arrays are never read.
+		// The arrays of the platform the game is built for.
+#if UNITY_IPHONE
+		currentApiKey = iOSApiKey;
+		currentSpotId = iOSSpotId;
+#else
 		currentApiKey = androidApiKey;
 		currentSpotId = androidSpotId;
+#endif
 
 		NendAdInterstitial.Instance.AdLoaded += OnFinishLoadInterstitialAd;
 		NendAdInterstitial.Instance.AdShown += OnShowInterstitialAd;
