@@ -49,6 +49,13 @@ public class NendAdInterstitial_Interface : MonoBehaviour
 		NendAdInterstitial.Instance.AdShown += OnShowInterstitialAd;
 		NendAdInterstitial.Instance.AdClicked += OnClickInterstitialAd;
 	}
+
+	void OnDestroy ()
+	{
+		NendAdInterstitial.Instance.AdLoaded -= OnFinishLoadInterstitialAd;
+		NendAdInterstitial.Instance.AdShown -= OnShowInterstitialAd;
+		NendAdInterstitial.Instance.AdClicked -= OnClickInterstitialAd;
+	}
 	
 	// Update is called once per frame
 	void Update ()
