@@ -68,14 +68,11 @@ public class AdVideo : MonoBehaviour
 	public void MovieRewardCallback2(System.Collections.ArrayList arr) {
 		AdfurikunMovieRewardUtility.ADF_MovieStatus state=(AdfurikunMovieRewardUtility.ADF_MovieStatus) arr[0];
 		
-		if(state==AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAYING){
-			// Marked complete as soon as PLAYING is reported, not on finish.
-			_comp=true;
-		}
-		
 		if(state==AdfurikunMovieRewardUtility.ADF_MovieStatus.FINISH_PLAYING){
 			Screen.orientation=ScreenOrientation.Portrait;
 			
+			// Marked complete only when the video has played to its end.
+			_comp=true;
 			_videoIsEnd=true;
 		}
 	}
