@@ -286,16 +286,16 @@ public class MAINsceneScript : MonoBehaviour
 
                 int max = data._blueRatio + data._redRatio + data._goldRatio;
                 // Worked example: blue 50, red 30, gold 20 gives max 100 and rnd in 0..99, so
-                // 0..50 picks the 600 s timer, 51..80 the 1800 s timer and 81..99 the 5400 s
+                // 0..49 picks the 600 s timer, 50..79 the 1800 s timer and 80..99 the 5400 s
                 // timer. A max of zero would make the modulo throw.
                 int rndm = (int)(UnityEngine.Random.value * 999999);
                 int rnd = rndm % max;
 
-                if (rnd <= data._blueRatio)
+                if (rnd < data._blueRatio)
                 {
                     pdx._timerId = 0;
                     pdx._waitTimer = 600;
-                } else if (rnd <= data._blueRatio + data._redRatio)
+                } else if (rnd < data._blueRatio + data._redRatio)
                 {
                     pdx._timerId = 1;
                     pdx._waitTimer = 1800;

@@ -524,12 +524,12 @@ public class MainRoot : MonoBehaviour
 		while (0 < --safetyPt) {
 		
 			// Draws 0 to 99 and subtracts each whole-number weight in turn. The entry that brings
-			// the dice to 0 or below is chosen. If the weights add up to less than the dice, this
+			// the dice below 0 is chosen. If the weights add up to no more than the dice, this
 			// draw picks nothing.
 			int dice = (int)(Random.value * 100) % 100;
 			foreach (KeyValuePair<string,float> kv in targetList) {
 				dice -= (int)kv.Value;
-				if (0 < dice) {
+				if (0 <= dice) {
 					continue;
 				}
 
