@@ -245,7 +245,7 @@ public class PotalScript : MonoBehaviour
 	void Update ()
 	{
 		//戻るボタン
-		if(Input.GetKey(KeyCode.Escape)){
+		if(Input.GetKeyDown(KeyCode.Escape)){
 			_endStep = 1;
 		}
 

@@ -124,7 +124,8 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) => button == 0 && mouseDown;
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
+        /// <summary>A key the player presses is down for that one frame.</summary>
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
         internal static void EndFrame()
         {
