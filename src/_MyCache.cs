@@ -24,9 +24,10 @@ public class _MyCache : ScriptableObject
 	public Sprite searchTexture(string folder, string name)
 	{
 		Sprite temp = null;
-		// The cache key is the name alone, so the same name in two folders returns whichever
-		// sprite was loaded first.
-		if (_cacheTex.TryGetValue(name, out temp))
+		// The cache key is the folder and the name, so the same name in two folders keeps two
+		// sprites.
+		string key = folder + "/" + name;
+		if (_cacheTex.TryGetValue(key, out temp))
 		{
 			return temp;
 		}
@@ -34,7 +35,7 @@ public class _MyCache : ScriptableObject
 		// A failed load is not cached, so the next call for that name tries loading again.
 		if (null != atlas)
 		{
-			_cacheTex.Add(name, atlas);
+			_cacheTex.Add(key, atlas);
 			return atlas;
 		}
 		return null;
