@@ -102,8 +102,6 @@ public class LogPush : MonoBehaviour {
 	/// <param name="key">タグKey</param>
 	/// <param name="value">タグValue（int型）</param>
 	public static void SetTag(string key, int value) {
-		// ToString uses the current culture, so a double can be sent with a comma as the decimal
-		// separator.
 		Android.CallStatic ("SetTag", key, value.ToString());
 	}
 
@@ -113,7 +111,8 @@ public class LogPush : MonoBehaviour {
 	/// <param name="key">タグKey</param>
 	/// <param name="value">タグValue（double型）</param>
 	public static void SetTag(string key, double value) {
-		Android.CallStatic ("SetTag", key, value.ToString ());
+		// Sent with "." as the decimal separator whatever the device's locale.
+		Android.CallStatic ("SetTag", key, value.ToString (System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
