@@ -44,13 +44,13 @@ public class CommonMenuScript : MonoBehaviour
 		int cnt = _Help.transform.childCount + 1;
 
 		for (int i = 0; i < cnt; i++) {
-			Transform parent = _Help.transform.FindChild ("Image" + (i + 1));
-			if (null == parent) {
+			Transform page = _Help.transform.FindChild ("Image" + (i + 1));
+			if (null == page) {
 				helpAllClose ();
 				yield break;
 			}
 			helpAllClose ();
-			parent.gameObject.SetActive (true);
+			page.gameObject.SetActive (true);
 
 			// The yield comes before the input check, so the press that opened the help is not
 			// counted as the press that leaves the first page.
@@ -67,8 +67,8 @@ public class CommonMenuScript : MonoBehaviour
 	{
 		int cnt = _Help.transform.childCount;
 		for (int i = 0; i < cnt; i++) {
-			Transform parent = _Help.transform.GetChild (i);
-			parent.gameObject.SetActive (false);
+			Transform page = _Help.transform.GetChild (i);
+			page.gameObject.SetActive (false);
 		}
 	}
 
@@ -122,9 +122,9 @@ public class CommonMenuScript : MonoBehaviour
 		// HELP画面の画像を全てOFFにする
 		int cnt = _Help.transform.childCount;
 		for (int i = 0; i < cnt; i++) {
-			Transform parentTmp = _Help.transform.GetChild (i);
-			if (null != parentTmp) {
-				parentTmp.gameObject.SetActive (false);
+			Transform page = _Help.transform.GetChild (i);
+			if (null != page) {
+				page.gameObject.SetActive (false);
 			}
 		}
 
@@ -135,33 +135,33 @@ public class CommonMenuScript : MonoBehaviour
 		visualSetting.gameObject.SetActive (false);
 		visualEnd.gameObject.SetActive (false);
 		
-		UnityEngine.UI.Button ButtonADCONF = visualMenu.transform.FindChild ("Button1").GetComponent<UnityEngine.UI.Button> ();
-		UnityEngine.UI.Button ButtonADSell = visualMenu.transform.FindChild ("Button2").GetComponent<UnityEngine.UI.Button> ();
-		UnityEngine.UI.Button ButtonROOMDesign = visualMenu.transform.FindChild ("Button3").GetComponent<UnityEngine.UI.Button> ();
+		UnityEngine.UI.Button ButtonFOOD = visualMenu.transform.FindChild ("Button1").GetComponent<UnityEngine.UI.Button> ();
+		UnityEngine.UI.Button ButtonITEM = visualMenu.transform.FindChild ("Button2").GetComponent<UnityEngine.UI.Button> ();
+		UnityEngine.UI.Button ButtonZUKAN = visualMenu.transform.FindChild ("Button3").GetComponent<UnityEngine.UI.Button> ();
 		UnityEngine.UI.Button ButtonOPTION = visualMenu.transform.FindChild ("Button4").GetComponent<UnityEngine.UI.Button> ();
 		UnityEngine.UI.Button ButtonHELP = visualMenu.transform.FindChild ("Button5").GetComponent<UnityEngine.UI.Button> ();
 		UnityEngine.UI.Button ButtonEXIT = visualMenu.transform.FindChild ("Button6").GetComponent<UnityEngine.UI.Button> ();
 		
 		// Listeners are cleared first because the same buttons are rebound on every scene entry,
 		// and stale lambdas would capture the old caller and callbacks.
-		ButtonADCONF.onClick.RemoveAllListeners ();
-		ButtonADSell.onClick.RemoveAllListeners ();
-		ButtonROOMDesign.onClick.RemoveAllListeners ();
+		ButtonFOOD.onClick.RemoveAllListeners ();
+		ButtonITEM.onClick.RemoveAllListeners ();
+		ButtonZUKAN.onClick.RemoveAllListeners ();
 		ButtonOPTION.onClick.RemoveAllListeners ();
 		ButtonHELP.onClick.RemoveAllListeners ();
 		ButtonEXIT.onClick.RemoveAllListeners ();
 		
-		ButtonADCONF.onClick.AddListener (() => {
+		ButtonFOOD.onClick.AddListener (() => {
 			MySoundPlayer.Instance.playSE("se01");
 			PotalScript.changeScene("FOODscene");
 		});
 		
-		ButtonADSell.onClick.AddListener (() => {
+		ButtonITEM.onClick.AddListener (() => {
 			MySoundPlayer.Instance.playSE("se01");
 			PotalScript.changeScene("ITEMscene");
 		});
 		
-		ButtonROOMDesign.onClick.AddListener (() => {
+		ButtonZUKAN.onClick.AddListener (() => {
 			MySoundPlayer.Instance.playSE("se01");
 			PotalScript.changeScene("ZUKANscene");
 		});
