@@ -9,23 +9,23 @@ using System.Text.RegularExpressions;
 public class MainRoot : MonoBehaviour
 {
 	/// <summary>
-	/// The _ IT e m_ FRAME.
+	/// The item frames, one POS child a slot.
 	/// </summary>
 	public GameObject _ITEM_FRAME;
 	/// <summary>
-	/// The _ IT e m_ TIMER.
+	/// The item timers, with a POS icon and a TEXT child a slot.
 	/// </summary>
 	public GameObject _ITEM_TIMER;
 	/// <summary>
-	/// The _ Gol d_ TIMER.
+	/// The gold timer icon.
 	/// </summary>
 	public Sprite _GoldTimer;
 	/// <summary>
-	/// The _ Re d_ TIMER.
+	/// The red timer icon.
 	/// </summary>
 	public Sprite _RedTimer;
 	/// <summary>
-	/// The _ Blu e_ TIMER.
+	/// The blue timer icon.
 	/// </summary>
 	public Sprite _BlueTimer;
 	/// <summary>
@@ -33,7 +33,7 @@ public class MainRoot : MonoBehaviour
 	/// </summary>
 	public GameObject _canvas;
 	/// <summary>
-	/// The _ PHEROMON e_ BUTTON.
+	/// The pheromone button.
 	/// </summary>
 	public GameObject _PheromoneButton;
 	/// <summary>
@@ -111,7 +111,7 @@ public class MainRoot : MonoBehaviour
 	{
 		//プール確認
 		while (_sealPool.Count <= 20) {
-			GameObject newObj = (GameObject)GameObject.Instantiate (_flowerSeal);
+			GameObject newObj = GameObject.Instantiate (_flowerSeal);
 			newObj.SetActive (false);
 			newObj.GetComponent<FlowerScript>().setParent(_canvas.transform);
 			_sealPool.Add (newObj);
@@ -307,8 +307,8 @@ public class MainRoot : MonoBehaviour
 			break;
 		}
 
-		Button BU = _PheromoneButton.GetComponent<Button> ();
-		BU.interactable = enable;
+		Button button = _PheromoneButton.GetComponent<Button> ();
+		button.interactable = enable;
 	}
 
 
@@ -382,10 +382,10 @@ public class MainRoot : MonoBehaviour
 				string prefix = spriteName.Substring (0, pos + 1);
 
 				//post増やして試行
-				string Cname = prefix + PD._actorId + "_" + PD._anime;
-				Sprite CSP = _MyCache.Instance.searchTexture (categoryName, Cname);
-				if (null != CSP) {
-					Utility.setChildComponentSpriteRange (_ITEM_FRAME, "POS" + i, CSP, true, blockSize, blockSize);
+				string itemCharaName = prefix + PD._actorId + "_" + PD._anime;
+				Sprite itemCharaSP = _MyCache.Instance.searchTexture (categoryName, itemCharaName);
+				if (null != itemCharaSP) {
+					Utility.setChildComponentSpriteRange (_ITEM_FRAME, "POS" + i, itemCharaSP, true, blockSize, blockSize);
 				} else {
 					//再取得を試みる
 					string reName = prefix + PD._actorId + "_1";
@@ -397,17 +397,17 @@ public class MainRoot : MonoBehaviour
 						//黒光りとおじゃまはitemではなくchara検索する。
 						if (PD._actorId == 14 || PD._actorId == 18 || PD._actorId == 31) {
 
-							string CNAME = "chara_" + PD._actorId + "_" + PD._anime;
-							Sprite CSSSP = _MyCache.Instance.searchTexture ("chara", CNAME);
-							if (null != CSSSP) {
-								Utility.setChildComponentSpriteRange (_ITEM_FRAME, "POS" + i, CSSSP, true, blockSize, blockSize);
+							string charaName = "chara_" + PD._actorId + "_" + PD._anime;
+							Sprite charaSP = _MyCache.Instance.searchTexture ("chara", charaName);
+							if (null != charaSP) {
+								Utility.setChildComponentSpriteRange (_ITEM_FRAME, "POS" + i, charaSP, true, blockSize, blockSize);
 							} else {
 								//再取得を試みる
-								string reNAME = "chara_" + PD._actorId + "_1";
-								Sprite reSS = _MyCache.Instance.searchTexture ("chara", reNAME);
-								if (null != reSS) {
+								string reCharaName = "chara_" + PD._actorId + "_1";
+								Sprite reCharaSP = _MyCache.Instance.searchTexture ("chara", reCharaName);
+								if (null != reCharaSP) {
 									PD._anime = 1;
-									Utility.setChildComponentSpriteRange (_ITEM_FRAME, "POS" + i, reSS, true, blockSize, blockSize);
+									Utility.setChildComponentSpriteRange (_ITEM_FRAME, "POS" + i, reCharaSP, true, blockSize, blockSize);
 								}
 							
 							}
@@ -500,14 +500,14 @@ public class MainRoot : MonoBehaviour
 
 
 		Dictionary<string,float> targetList = null;
-		_ITEM_DATA ITD = _Global.Instance._dataITEM.get (itemID);
+		_ITEM_DATA itemData = _Global.Instance._dataITEM.get (itemID);
 		{
 			int timerId = PD._timerId;
 			// The weight table matches the timer colour: 0 blue, 1 red, 2 gold. Any other colour
 			// leaves it null.
-			targetList = timerId == 0 ? ITD._blue : targetList;
-			targetList = timerId == 1 ? ITD._red : targetList;
-			targetList = timerId == 2 ? ITD._gold : targetList;		
+			targetList = timerId == 0 ? itemData._blue : targetList;
+			targetList = timerId == 1 ? itemData._red : targetList;
+			targetList = timerId == 2 ? itemData._gold : targetList;		
 		}
 		//エラー処理
 		if (null == targetList) {
@@ -518,7 +518,7 @@ public class MainRoot : MonoBehaviour
 
 
 		//返却用変数
-		int actorCaptchID = 0;
+		int actorCatchID = 0;
 		// The pre-decrement allows at most 9 draws.
 		int safetyPt = 10;
 		while (0 < --safetyPt) {
@@ -535,21 +535,21 @@ public class MainRoot : MonoBehaviour
 
 				{
 					//おじゃまチェック
-					string captchName = kv.Key;
-					if (captchName.IndexOf ("おじゃま") != -1) {
+					string catchName = kv.Key;
+					if (catchName.IndexOf ("おじゃま") != -1) {
 						//おじゃま３タイプ分類。
 						int subDice = (int)(Random.value * 100) % 100;
 						// Splits the result into three types of 33, 33 and 34 chances.
 						if (subDice < 33) {
-							actorCaptchID = 14;
+							actorCatchID = 14;
 						} else if (subDice < 66) {
-							actorCaptchID = 18;
+							actorCatchID = 18;
 						} else {
-							actorCaptchID = 31;
+							actorCatchID = 31;
 						}
 					} else {
-						_ACTOR_DATA ACD = _Global.Instance._dataACTOR.getWithName (captchName);
-						actorCaptchID = ACD.ID;
+						_ACTOR_DATA actorData = _Global.Instance._dataACTOR.getWithName (catchName);
+						actorCatchID = actorData.ID;
 					}
 				}
 
@@ -558,43 +558,43 @@ public class MainRoot : MonoBehaviour
 			}
 
 			//０以外の場合は他の配置で登場していないかを確認。
-			if (actorCaptchID != 0) {
+			if (actorCatchID != 0) {
 			
 				// Rejects an actor that already stands in any of slots 0 to 4, so one actor never
 				// shows in two slots.
 				for (int i = 0; i <= 4; i++) {
 					PlacementData cPD = _Global.Instance.getPlacement (i);
-					if (actorCaptchID == cPD._actorId) {
-						actorCaptchID = 0;
+					if (actorCatchID == cPD._actorId) {
+						actorCatchID = 0;
 						break;
 					}
 				}
 			}
 
-			if (actorCaptchID != 0) {
+			if (actorCatchID != 0) {
 				//登場キャラ以外を採用
-				string Sprite = string.Empty;
-				Sprite SP = null;
+				string spriteName = string.Empty;
+				Sprite sprite = null;
 
 				// An actor counts only if it has a first frame for this item, or for ids 14, 18
 				// and 31 a chara frame.
-				Sprite = string.Format ("item{0:D2}_", itemID) + actorCaptchID + "_1";
-				SP = _MyCache.Instance.searchTexture ("item", Sprite);
+				spriteName = string.Format ("item{0:D2}_", itemID) + actorCatchID + "_1";
+				sprite = _MyCache.Instance.searchTexture ("item", spriteName);
 
-				if (null == SP) {
-					if (actorCaptchID == 14 || actorCaptchID == 18 || actorCaptchID == 31) {
+				if (null == sprite) {
+					if (actorCatchID == 14 || actorCatchID == 18 || actorCatchID == 31) {
 						
-						Sprite = "chara_" + actorCaptchID + "_1";
-						SP = _MyCache.Instance.searchTexture ("chara", Sprite);
+						spriteName = "chara_" + actorCatchID + "_1";
+						sprite = _MyCache.Instance.searchTexture ("chara", spriteName);
 					}
 				}
 
-				if (null == SP) {
-					actorCaptchID = 0;
+				if (null == sprite) {
+					actorCatchID = 0;
 				}
 			}
 
-			if (actorCaptchID != 0) {
+			if (actorCatchID != 0) {
 				break;
 			}
 
@@ -602,14 +602,14 @@ public class MainRoot : MonoBehaviour
 
 
 		//失敗
-		if (actorCaptchID == 0) {
+		if (actorCatchID == 0) {
 			// When all draws fail, the timer restarts at 0.1 seconds so the draw is retried almost
 			// at once.
 			PD._waitTimer = 0.1f;
 			return;
 		}
 
-		PD._actorId = actorCaptchID;
+		PD._actorId = actorCatchID;
 		PD._animeTimer = 0;
 		PD._anime = 1;
 
@@ -630,22 +630,22 @@ public class MainRoot : MonoBehaviour
 		PlacementData PD = _Global.Instance.getPlacement (pos);
 
 		GameObject parent = searchGameObject (_ITEM_FRAME.transform, "POS" + pos);
-		Button BU = parent.GetComponent<Button> ();
+		Button button = parent.GetComponent<Button> ();
 		// Clears old handlers first so repeated calls never stack several handlers on one button.
-		BU.onClick.RemoveAllListeners ();
+		button.onClick.RemoveAllListeners ();
 
 		if (!PD.getAppend ()) {
 			return;
 		}
 
 		if (PD._lostId != 0) {
-			BU.onClick.AddListener (delegate() {
+			button.onClick.AddListener (delegate() {
 				//チェックからやり直す
 				PlacementData P = _Global.Instance.getPlacement (pos);
 				if (!P.getAppend () || 0 == P._lostId) {
 					return;
 				}
-				BU.onClick.RemoveAllListeners ();
+				button.onClick.RemoveAllListeners ();
 			
 				string lid = P._lostId.ToString();
 				_Global.Instance.setLOSThave(lid);
@@ -661,13 +661,13 @@ public class MainRoot : MonoBehaviour
 
 		}else
 		if(PD._actorId != 0){
-			BU.onClick.AddListener (delegate() {
+			button.onClick.AddListener (delegate() {
 				//チェックからやり直す
 				PlacementData P = _Global.Instance.getPlacement (pos);
 				if (!P.getAppend ()) {
 					return;
 				}
-				BU.onClick.RemoveAllListeners ();
+				button.onClick.RemoveAllListeners ();
 
 				//捕獲状態をON
 				_Global.Instance.setACTORhave(P._actorId.ToString());
@@ -681,8 +681,8 @@ public class MainRoot : MonoBehaviour
 				probability = 0.2f < probability ? 0.2f : probability;
 
 				if (Random.value < probability) {
-					MAINsceneScript mm = GetComponent<MAINsceneScript> ();
-					mm.openMORE (pos);
+					MAINsceneScript mainScene = GetComponent<MAINsceneScript> ();
+					mainScene.openMORE (pos);
 					return;
 				}
 
@@ -749,7 +749,7 @@ public class MainRoot : MonoBehaviour
 
 			if (null == flower) {
 			
-				GameObject addObj = (GameObject)GameObject.Instantiate (_flowerSeal);
+				GameObject addObj = GameObject.Instantiate (_flowerSeal);
 				addObj.SetActive (false);
 				_sealPool.Add (addObj);
 
@@ -774,11 +774,11 @@ public class MainRoot : MonoBehaviour
 	///  place番号、花びら数で花びらを表示する
 	/// </summary>
 	/// <param name="pos">Position.</param>
-	/// <param name="kazu">Kazu.</param>
-	public void oreiSeal (int pos, int kazu)
+	/// <param name="count">Count.</param>
+	public void oreiSeal (int pos, int count)
 	{
 		GameObject posObj = searchGameObject (_ITEM_FRAME.transform, "POS" + pos);
-		appendSeal (posObj.transform.position, kazu);
+		appendSeal (posObj.transform.position, count);
 	}
 
 
@@ -797,8 +797,8 @@ public class MainRoot : MonoBehaviour
 			appendCount = 5;//ミニゲーム
 		} else {
 			//プラスするポイントを求める。
-			_ACTOR_DATA ACD = _Global.Instance._dataACTOR.get (PD._actorId);
-			string seal = ACD.seal;
+			_ACTOR_DATA actorData = _Global.Instance._dataACTOR.get (PD._actorId);
+			string seal = actorData.seal;
 			if (!int.TryParse (seal, out appendCount)) {
 				//文言内にレンジがついちゃってます。
 				int maxSeal = 0;
