@@ -366,13 +366,13 @@ public class MAINsceneScript : MonoBehaviour
     //------------------------------------------------------------------
     public void openMORE(int pos)
     {
-        PlacementData ppp = _Global.Instance.getPlacement(pos);
-        if (ppp.getAppend() == false || ppp._actorId == 0) return;
+        PlacementData pd = _Global.Instance.getPlacement(pos);
+        if (pd.getAppend() == false || pd._actorId == 0) return;
 
-        string akey = ppp._actorId.ToString();
+        string actorKey = pd._actorId.ToString();
         // The play count goes up as soon as a valid spot is tapped, before the game is shown and
         // whatever its result.
-        _Global.Instance.addACTORmoreplayCount(akey);
+        _Global.Instance.addACTORmoreplayCount(actorKey);
 
         StartCoroutine(openMORE2(pos));
     }
@@ -380,13 +380,13 @@ public class MAINsceneScript : MonoBehaviour
     //------------------------------------------------------------------
     private IEnumerator openMORE2(int pos)
     {
-        PlacementData ppp = _Global.Instance.getPlacement(pos);
+        PlacementData pd = _Global.Instance.getPlacement(pos);
         // The placement is checked again because the coroutine reads it separately from openMORE.
         // AID is copied before any waiting, so the delayed panel shows the actor that was present
         // when the game started.
-        if (ppp.getAppend() == false || ppp._actorId == 0) yield break;
+        if (pd.getAppend() == false || pd._actorId == 0) yield break;
 
-        int AID = ppp._actorId;
+        int AID = pd._actorId;
 
 
         resetAllUI();
@@ -458,8 +458,8 @@ public class MAINsceneScript : MonoBehaviour
         _MoreSuccess.SetActive(true);
 
         // キャラ画像を反映
-        PlacementData ppp = _Global.Instance.getPlacement(pos);
-        int AID = ppp._actorId;
+        PlacementData pd = _Global.Instance.getPlacement(pos);
+        int AID = pd._actorId;
 
         // キャラ画像を反映
         Sprite chara = BUF.Instance.Load("chara", "chara_" + AID + "_1");
@@ -470,11 +470,11 @@ public class MAINsceneScript : MonoBehaviour
         Utility.setChildComponentText(_MoreSuccess, "Text", DATA.moreSuccess);
         // The seal count is read before resetPD so it reflects the placement as it was. The reward
         // is twice that count.
-        int ORECOUNT = GetComponent<MainRoot>().getAppendSealCount(ppp);
-        GetComponent<MainRoot>().oreiSeal(3, ORECOUNT * 2);
+        int sealCount = GetComponent<MainRoot>().getAppendSealCount(pd);
+        GetComponent<MainRoot>().oreiSeal(3, sealCount * 2);
         
         // Both outcomes clear the spot, so the character leaves whether the player wins or loses.
-        ppp.resetPD();
+        pd.resetPD();
 
         Utility.setChildComponentButtonListener(_MoreSuccess, "Button",
             delegate ()
@@ -495,8 +495,8 @@ public class MAINsceneScript : MonoBehaviour
         _MoreFailed.SetActive(true);
 
         // キャラ画像を反映
-        PlacementData ppp = _Global.Instance.getPlacement(pos);
-        int AID = ppp._actorId;
+        PlacementData pd = _Global.Instance.getPlacement(pos);
+        int AID = pd._actorId;
 
         // キャラ画像を反映
         Sprite chara = BUF.Instance.Load("chara", "chara_" + AID + "_1");
@@ -506,7 +506,7 @@ public class MAINsceneScript : MonoBehaviour
 
         Utility.setChildComponentText(_MoreFailed, "Text", DATA.moreFalied);
 
-        ppp.resetPD();
+        pd.resetPD();
 
         Utility.setChildComponentButtonListener(_MoreFailed, "Button",
             delegate ()
@@ -546,8 +546,7 @@ public class MAINsceneScript : MonoBehaviour
         // index 0 so ids[rnd] stays in range.
         var rnd = rndm % count;
 
-        var actorid = ids[rnd];
-        _nendAdActorID = actorid;
+        _nendAdActorID = ids[rnd];
 
 
 
