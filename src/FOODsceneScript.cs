@@ -31,10 +31,10 @@ public class FOODsceneScript : MonoBehaviour
 		// Four cells make one page, and a page scroll moves two cell widths. Eight children give
 		// (8/4-1)*pageWidth, so one page-width of travel.
 		_fullWidth = ((childCnt / 4) - 1) * _pageWidth;
-		Transform parent = _SVcontent.transform.parent;
-		Transform parent2 = parent.transform.parent;
-		UnityEngine.UI.ScrollRect mResultSV = parent2.GetComponent<UnityEngine.UI.ScrollRect> ();
-		mResultSV.horizontalNormalizedPosition = _Global.Instance._FoodPage;
+		Transform viewPort = _SVcontent.transform.parent;
+		Transform scrollView = viewPort.transform.parent;
+		UnityEngine.UI.ScrollRect scrollRect = scrollView.GetComponent<UnityEngine.UI.ScrollRect> ();
+		scrollRect.horizontalNormalizedPosition = _Global.Instance._FoodPage;
 	}
 
 	void OnDisable()
@@ -44,10 +44,10 @@ public class FOODsceneScript : MonoBehaviour
 
 	void OnDestroy()
 	{
-		Transform parent = _SVcontent.transform.parent;
-		Transform parent2 = parent.transform.parent;
-		UnityEngine.UI.ScrollRect mResultSV = parent2.GetComponent<UnityEngine.UI.ScrollRect> ();
-		_Global.Instance._FoodPage = mResultSV.horizontalNormalizedPosition;
+		Transform viewPort = _SVcontent.transform.parent;
+		Transform scrollView = viewPort.transform.parent;
+		UnityEngine.UI.ScrollRect scrollRect = scrollView.GetComponent<UnityEngine.UI.ScrollRect> ();
+		_Global.Instance._FoodPage = scrollRect.horizontalNormalizedPosition;
 	}
 
 	
@@ -59,13 +59,13 @@ public class FOODsceneScript : MonoBehaviour
 		int outID = 0;
 
 		// こだわり
-		Dictionary<string, Sprite> tmpPark = BUF.Instance.LoadAll ("park");
+		Dictionary<string, Sprite> parks = BUF.Instance.LoadAll ("park");
 		// Park sprites and food sprites keep separate outID counters, both starting at 0.
-		foreach(KeyValuePair<string, Sprite> tmp in tmpPark) {
+		foreach(KeyValuePair<string, Sprite> entry in parks) {
 
-			GameObject obj = Instantiate(_parts) as GameObject;
-			FoodPartsScript ep = obj.GetComponent<FoodPartsScript>();
-			ep.init(_SVcontent.transform, tmp.Value, outID);
+			GameObject obj = Instantiate(_parts);
+			FoodPartsScript parts = obj.GetComponent<FoodPartsScript>();
+			parts.init(_SVcontent.transform, entry.Value, outID);
 			outID ++;
 			cnt ++;
 
@@ -74,15 +74,15 @@ public class FOODsceneScript : MonoBehaviour
 		outID = 0;
 
 		// 食飼
-		Dictionary<string, Sprite> tmp3 = BUF.Instance.LoadAll ("food");
-		foreach(KeyValuePair<string, Sprite> tmp in tmp3) {
+		Dictionary<string, Sprite> foods = BUF.Instance.LoadAll ("food");
+		foreach(KeyValuePair<string, Sprite> entry in foods) {
 
 			// Only the variant ending in "_1" is listed, one cell per food.
-			if (tmp.Key.EndsWith ("_1")) {
+			if (entry.Key.EndsWith ("_1")) {
 
-				GameObject obj = Instantiate(_parts) as GameObject;
-				FoodPartsScript ep = obj.GetComponent<FoodPartsScript>();
-				ep.init(_SVcontent.transform, tmp.Value, outID);
+				GameObject obj = Instantiate(_parts);
+				FoodPartsScript parts = obj.GetComponent<FoodPartsScript>();
+				parts.init(_SVcontent.transform, entry.Value, outID);
 				outID ++;
 				cnt ++;
 
@@ -92,7 +92,7 @@ public class FOODsceneScript : MonoBehaviour
 
 		// 残りをダミーで埋める
 		for (int i = cnt; (i % 4) != 0; i++) {
-			GameObject obj = Instantiate(_dummy) as GameObject;
+			GameObject obj = Instantiate(_dummy);
 			
 
 			obj.transform.SetParent(_SVcontent.transform);
@@ -117,15 +117,15 @@ public class FOODsceneScript : MonoBehaviour
 	{
 		if (true != Input.GetMouseButton (0)) {
 			float speed = 0.5f;
-			Transform parent = _SVcontent.transform.parent;
-			Transform parent2 = parent.transform.parent;
-			UnityEngine.UI.ScrollRect mResultSV = parent2.GetComponent<UnityEngine.UI.ScrollRect> ();
-			float value1 = mResultSV.horizontalNormalizedPosition * _fullWidth;
-			float value2 = ((int)((value1 + (_pageWidth * 0.5f)) / _pageWidth)) * _pageWidth;
-			value2 = (_fullWidth < value2) ? _fullWidth : value2;
-			value1 += ((value2 - value1) * speed);
+			Transform viewPort = _SVcontent.transform.parent;
+			Transform scrollView = viewPort.transform.parent;
+			UnityEngine.UI.ScrollRect scrollRect = scrollView.GetComponent<UnityEngine.UI.ScrollRect> ();
+			float current = scrollRect.horizontalNormalizedPosition * _fullWidth;
+			float target = ((int)((current + (_pageWidth * 0.5f)) / _pageWidth)) * _pageWidth;
+			target = (_fullWidth < target) ? _fullWidth : target;
+			current += ((target - current) * speed);
 			// A _fullWidth of 0, from four or fewer cells, leaves the position at zero.
-			mResultSV.horizontalNormalizedPosition = (0f < _fullWidth) ? (value1 / _fullWidth) : 0f;
+			scrollRect.horizontalNormalizedPosition = (0f < _fullWidth) ? (current / _fullWidth) : 0f;
 
 
 
@@ -262,12 +262,12 @@ public class FOODsceneScript : MonoBehaviour
 
 	public void updatePage()
 	{
-		float w = _SVcontent.GetComponent<RectTransform> ().sizeDelta.x;
+		float contentWidth = _SVcontent.GetComponent<RectTransform> ().sizeDelta.x;
 		float x = -1 * _SVcontent.transform.localPosition.x;
-		GameObject group = GameObject.Find ("PageVal");
+		GameObject pageVal = GameObject.Find ("PageVal");
 		// Both the current page and the page total are rounded to the nearest page and shown as
 		// 1-based.
-		group.GetComponent<UnityEngine.UI.Text> ().text = ((int)((x + (_pageWidth * 0.5f)) / _pageWidth + 1f) + "/" + (int)((w + (_pageWidth * 0.5f)) / _pageWidth + 1f));
+		pageVal.GetComponent<UnityEngine.UI.Text> ().text = ((int)((x + (_pageWidth * 0.5f)) / _pageWidth + 1f) + "/" + (int)((contentWidth + (_pageWidth * 0.5f)) / _pageWidth + 1f));
 
 	}
 }
