@@ -177,8 +177,8 @@ public class ALBUMsceneScript : MonoBehaviour
 	
 	public void updatePage(){
 		if(_SVcontent.transform.childCount<=0){
-			GameObject pag=GameObject.Find("PageVal");
-			pag.GetComponent<Text>().text="";
+			GameObject pageVal=GameObject.Find("PageVal");
+			pageVal.GetComponent<Text>().text="";
 
 			GameObject page=GameObject.Find("Page");
 			if(null!=page){
@@ -186,11 +186,11 @@ public class ALBUMsceneScript : MonoBehaviour
 			}
 		}
 		else{
-			float cur=_SVcontent.GetComponent<RectTransform>().sizeDelta.x;
-			float f=-_SVcontent.transform.localPosition.x;
-			GameObject pag=GameObject.Find("PageVal");
+			float contentWidth=_SVcontent.GetComponent<RectTransform>().sizeDelta.x;
+			float pos=-_SVcontent.transform.localPosition.x;
+			GameObject pageVal=GameObject.Find("PageVal");
 			// Shown as 1-based, with both values rounded to the nearest page width.
-			pag.GetComponent<Text>().text=((int)((f + _pageWidth * 0.5f) / _pageWidth + 1)).ToString() + "/" + ((int)((cur + _pageWidth * 0.5f) / _pageWidth + 1)).ToString();
+			pageVal.GetComponent<Text>().text=((int)((pos + _pageWidth * 0.5f) / _pageWidth + 1)).ToString() + "/" + ((int)((contentWidth + _pageWidth * 0.5f) / _pageWidth + 1)).ToString();
 		}
 	}
 }

@@ -32,9 +32,9 @@ public class ITEMsceneScript : MonoBehaviour {
 		// スクロールバーのポジションを合わせる
 		Transform	viewPort	= _SVcontent.transform.parent;
 		Transform	scrollView	= viewPort.transform.parent;
-		ScrollRect	scollRect	= scrollView.GetComponent<ScrollRect>();
+		ScrollRect	scrollRect	= scrollView.GetComponent<ScrollRect>();
 		// Restores the scroll position saved in OnDestroy, as a 0..1 fraction of the full width.
-		scollRect.horizontalNormalizedPosition	= _Global.Instance._ItemPage;
+		scrollRect.horizontalNormalizedPosition	= _Global.Instance._ItemPage;
 	}
 	void OnDisable () {
 		// 広告を消す
@@ -43,8 +43,8 @@ public class ITEMsceneScript : MonoBehaviour {
 	void OnDestroy () {
 		Transform	viewPort	= _SVcontent.transform.parent;
 		Transform	scrollView	= viewPort.transform.parent;
-		ScrollRect	scollRect	= scrollView.GetComponent<ScrollRect>();
-		_Global.Instance._ItemPage	= scollRect.horizontalNormalizedPosition;
+		ScrollRect	scrollRect	= scrollView.GetComponent<ScrollRect>();
+		_Global.Instance._ItemPage	= scrollRect.horizontalNormalizedPosition;
 	}
 	private void resetList () {
 		// チェック表示を変えたいので、一度アクティブなものを全て無効化
@@ -76,16 +76,16 @@ public class ITEMsceneScript : MonoBehaviour {
 	void LateUpdate () {
 		// 固まる処理
 		if (Input.GetMouseButton(0) == false) {
-			float	f	= 0.5f;
+			float	speed	= 0.5f;
 			Transform	viewPort	= _SVcontent.transform.parent;
 			Transform	scrollView	= viewPort.transform.parent;
-			ScrollRect	scollRect	= scrollView.GetComponent<ScrollRect>();
-			float		current	= scollRect.horizontalNormalizedPosition * _fullWidth;
+			ScrollRect	scrollRect	= scrollView.GetComponent<ScrollRect>();
+			float		current	= scrollRect.horizontalNormalizedPosition * _fullWidth;
 			float		target	= (int)((current + _pageWidth * 0.5f) / _pageWidth) * _pageWidth;
 			target	= _fullWidth < target ? _fullWidth:target;
-			current	+= (target - current) * f;
+			current	+= (target - current) * speed;
 			// A list of one page or less has no full width to divide by and stays at zero.
-			scollRect.horizontalNormalizedPosition	= 0.0f < _fullWidth ? current / _fullWidth : 0.0f;
+			scrollRect.horizontalNormalizedPosition	= 0.0f < _fullWidth ? current / _fullWidth : 0.0f;
 		}
 	}
 	//------------------------------------------------------
@@ -188,10 +188,10 @@ public class ITEMsceneScript : MonoBehaviour {
 		PotalScript.changeScene("MAINscene");
 	}
 	public void updatePage () {
-		float	childWidth	= _SVcontent.GetComponent<RectTransform>().sizeDelta.x;
+		float	contentWidth	= _SVcontent.GetComponent<RectTransform>().sizeDelta.x;
 		float	pos	= -_SVcontent.transform.localPosition.x;
-		GameObject	obj	=  GameObject.Find("PageVal");
+		GameObject	pageVal	=  GameObject.Find("PageVal");
 		// Pages are rounded to the nearest whole page and shown 1-based as "current/total".
-		obj.GetComponent<Text>().text	= string.Format("{0}/{1}", (int)((pos + _pageWidth * 0.5f) / _pageWidth + 1), (int)((childWidth + _pageWidth * 0.5f) / _pageWidth + 1));
+		pageVal.GetComponent<Text>().text	= string.Format("{0}/{1}", (int)((pos + _pageWidth * 0.5f) / _pageWidth + 1), (int)((contentWidth + _pageWidth * 0.5f) / _pageWidth + 1));
 	}
 }

@@ -47,9 +47,9 @@ public class ZUKANsceneScript : MonoBehaviour
         resetList();
 
         // サイズ計測
-        float sx = _SVcontent.GetComponent<GridLayoutGroup>().cellSize.x;
-        sx += _SVcontent.GetComponent<GridLayoutGroup>().spacing.x;
-        _pageWidth = sx;
+        float pitch = _SVcontent.GetComponent<GridLayoutGroup>().cellSize.x;
+        pitch += _SVcontent.GetComponent<GridLayoutGroup>().spacing.x;
+        _pageWidth = pitch;
 
         // This must run after resetList, so the count includes the dummy filler that rounds the
         // grid up to whole pages.
@@ -61,9 +61,9 @@ public class ZUKANsceneScript : MonoBehaviour
 
 
         // マイプレファレンスから初期化
-        Transform tr1 = _SVcontent.transform.parent;
-        Transform tr2 = tr1.transform.parent;
-        ScrollRect scrollRect = tr2.GetComponent<ScrollRect>();
+        Transform viewPort = _SVcontent.transform.parent;
+        Transform scrollView = viewPort.transform.parent;
+        ScrollRect scrollRect = scrollView.GetComponent<ScrollRect>();
         // The saved value is a normalized position from 0 to 1 across _fullWidth, so it stays
         // valid if the page width changes.
         scrollRect.horizontalNormalizedPosition = _Global.Instance._ZukanPage;
@@ -78,9 +78,9 @@ public class ZUKANsceneScript : MonoBehaviour
 
     void OnDestroy()
     {
-        Transform tr1 = _SVcontent.transform.parent;
-        Transform tr2 = tr1.transform.parent;
-        ScrollRect scrollRect = tr2.GetComponent<ScrollRect>();
+        Transform viewPort = _SVcontent.transform.parent;
+        Transform scrollView = viewPort.transform.parent;
+        ScrollRect scrollRect = scrollView.GetComponent<ScrollRect>();
         // The position is stored in memory here so that reopening the screen returns to the same
         // page; writing it to disk is left to _Global.SAVE.
         _Global.Instance._ZukanPage = scrollRect.horizontalNormalizedPosition;
@@ -154,9 +154,9 @@ public class ZUKANsceneScript : MonoBehaviour
         {
             float speed = 0.5f;
 
-            Transform tr1 = _SVcontent.transform.parent;
-            Transform tr2 = tr1.transform.parent;
-            ScrollRect scrollRect = tr2.GetComponent<ScrollRect>();
+            Transform viewPort = _SVcontent.transform.parent;
+            Transform scrollView = viewPort.transform.parent;
+            ScrollRect scrollRect = scrollView.GetComponent<ScrollRect>();
             float pos = scrollRect.horizontalNormalizedPosition * _fullWidth;
             // Adding half a page before truncating rounds to the nearest page. Example: with a
             // page width of 600 and pos 950, (950 + 300) / 600 truncates to 2, so cur is 1200.
@@ -286,10 +286,10 @@ public class ZUKANsceneScript : MonoBehaviour
 			Utility.setChildComponentText(_dialog, "Text2", data.age);
 
 			// 最新ならしるし
-			Transform tr1 = _dialog.transform.FindChild("Image3");
+			Transform newMark = _dialog.transform.FindChild("Image3");
 			// The marker is hidden for a collected character and shown only in the uncollected
 			// branch.
-			tr1.gameObject.SetActive(false);
+			newMark.gameObject.SetActive(false);
 
 			// 次が来るまで
 			Utility.setChildComponentText(_dialog, "Text3", comeCount.ToString());
@@ -314,8 +314,8 @@ public class ZUKANsceneScript : MonoBehaviour
 			Utility.setChildComponentText(_dialog, "Text2", "???");
 
 			// 最新ならしるし
-			Transform tr1 = _dialog.transform.FindChild("Image3");
-			tr1.gameObject.SetActive(true);
+			Transform newMark = _dialog.transform.FindChild("Image3");
+			newMark.gameObject.SetActive(true);
 
 
 			// 次が来るまで
@@ -395,20 +395,20 @@ public class ZUKANsceneScript : MonoBehaviour
     public void updatePage()
     {
         RectTransform rt = _SVcontent.GetComponent<RectTransform>();
-        float fullWidth = rt.sizeDelta.x;
+        float contentWidth = rt.sizeDelta.x;
         // Content moves left as the player scrolls forward, so the negated x is the distance
         // scrolled.
         float pos = - _SVcontent.transform.localPosition.x;
         float cur = pos + (_pageWidth * 0.5f);
         float div = _pageWidth;
-        float maxPos = fullWidth + (_pageWidth * 0.5f);
+        float maxPos = contentWidth + (_pageWidth * 0.5f);
         // The page number is 1-based, and the half-page offset rounds it to the nearest page.
         int page = (int)(cur / div) + 1;
         // The total page count is taken from the content rect width, not from _fullWidth.
         int maxPage = (int)(maxPos / div) + 1;
 
-        GameObject obj = GameObject.Find("PageVal");
-        obj.GetComponent<Text>().text = page + "/" + maxPage;
+        GameObject pageVal = GameObject.Find("PageVal");
+        pageVal.GetComponent<Text>().text = page + "/" + maxPage;
     }
 
 	//-----
