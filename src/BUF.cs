@@ -74,11 +74,11 @@ public class BUF : MonoBehaviour {
 	}
 
 	public Sprite Load(string key,string name){
-		Dictionary <string,Sprite> lis=lists(key);
-		Sprite ttt;
+		Dictionary <string,Sprite> list=lists(key);
+		Sprite sprite;
 		// Returns null for an unknown name.
-		lis.TryGetValue(name,out ttt);
-		return ttt;
+		list.TryGetValue(name,out sprite);
+		return sprite;
 	}
 
 	public Dictionary <string,Sprite> LoadAll(string key){

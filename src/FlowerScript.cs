@@ -19,17 +19,17 @@ public class FlowerScript : MonoBehaviour {
 	public void init (Vector3 position, float radian, float delay, int value) {
 		_value	= value;
 		_delay	= delay;
-		float	m	= Random.value * 0.1f;
+		float	speed	= Random.value * 0.1f;
 		// 初期座標
 		transform.localPosition	= Vector3.zero;
 		// Random speed up to 0.1 per frame in the given direction; the spawn offset of 0.4 uses
 		// only the direction.
-		_accel	= new Vector3(Mathf.Cos(radian), Mathf.Sin(radian), 0.0f) * m;
+		_accel	= new Vector3(Mathf.Cos(radian), Mathf.Sin(radian), 0.0f) * speed;
 		transform.position	= position + _accel.normalized * 0.4f;
 		transform.localScale	= new Vector3(1.0f, 1.0f, 1.0f);
 		// パラメータ
-		Transform	parentX	= transform.FindChild("visual");
-		_childVisual	= parentX.GetComponent<UnityEngine.UI.Image>();
+		Transform	visual	= transform.FindChild("visual");
+		_childVisual	= visual.GetComponent<UnityEngine.UI.Image>();
 		_childVisual.enabled	= false;
 		if (_value == 1) {
 			_childVisual.color	= Color.white;

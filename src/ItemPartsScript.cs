@@ -5,10 +5,10 @@ using System.Text.RegularExpressions;
 public class ItemPartsScript : MonoBehaviour {
 	public ItemPartsScript () {}
 	public void init (Transform parent, Sprite sprite, int index) {
-		Transform	m	= transform;
-		m.SetParent(parent);
-		m.localPosition	= Vector3.zero;
-		m.localScale	= new Vector3(1.0f, 1.0f, 1.0f);
+		Transform	trans	= transform;
+		trans.SetParent(parent);
+		trans.localPosition	= Vector3.zero;
+		trans.localScale	= new Vector3(1.0f, 1.0f, 1.0f);
 		if (null == sprite) {
 			return;
 		}
@@ -23,19 +23,19 @@ public class ItemPartsScript : MonoBehaviour {
 		_ITEM_DATA	data	= _Global.Instance._dataITEM.get(id);
 		string	name	= data.name;
 		int		price	= data._price;
-		Text	childName	= Utility.getChildComponent<Text>(m.gameObject, "Name");
-		Image	childVisual	= Utility.getChildComponent<Image>(m.gameObject, "Flower");
-		Text	childValue	= Utility.getChildComponent<Text>(m.gameObject, "FlowerVal");
-		GameObject	button0			= m.FindChild("Button0").gameObject;
-		GameObject	button1			= m.FindChild("Button1").gameObject;
-		GameObject	button2			= m.FindChild("Button2").gameObject;
-		Utility.setChildComponentSpriteRange(m.gameObject, "Image", sprite, true, 230, 140);
+		Text	childName	= Utility.getChildComponent<Text>(trans.gameObject, "Name");
+		Image	childVisual	= Utility.getChildComponent<Image>(trans.gameObject, "Flower");
+		Text	childValue	= Utility.getChildComponent<Text>(trans.gameObject, "FlowerVal");
+		GameObject	button0			= trans.FindChild("Button0").gameObject;
+		GameObject	button1			= trans.FindChild("Button1").gameObject;
+		GameObject	button2			= trans.FindChild("Button2").gameObject;
+		Utility.setChildComponentSpriteRange(trans.gameObject, "Image", sprite, true, 230, 140);
 		childName.text	= name;
 		childValue.text	= price.ToString();
 		// ビジュアル用画像をセット
 		string	visSpriteName	= string.Format("item_big_{0:D2}", id);
 		Sprite	visualSprite	= BUF.Instance.Load("item", visSpriteName);
-		Utility.setChildComponentSpriteRange(m.gameObject, "Visual", visualSprite, true, 230, 140);
+		Utility.setChildComponentSpriteRange(trans.gameObject, "Visual", visualSprite, true, 230, 140);
 		if (price == 0) {
 			_Global.Instance.setITEMhave(sprite.name);
 		}
