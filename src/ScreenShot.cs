@@ -83,9 +83,9 @@ public class ScreenShot : MonoBehaviour
 
 		string posKey = "POS" + posId;
 		Transform node = _ScreenShotFrame.transform.FindChild( posKey );
-		RectTransform ch = node.GetComponent<RectTransform>();
+		RectTransform frame = node.GetComponent<RectTransform>();
 
-		Rect rect = ch.rect;
+		Rect rect = frame.rect;
 		
 		float designWidth = 640f;
 		float designHeight = 1136f;
@@ -95,22 +95,22 @@ public class ScreenShot : MonoBehaviour
 		
 		float scaleX = displayWidth / designWidth;
 		float scaleY = displayHeight / designHeight;
-		float mimScale = ( scaleX < scaleY ) ? scaleX : scaleY;
-		float mimWidth = designWidth * mimScale;
-		float mimHeight = designHeight * mimScale;
+		float fitScale = ( scaleX < scaleY ) ? scaleX : scaleY;
+		float fitWidth = designWidth * fitScale;
+		float fitHeight = designHeight * fitScale;
 
 		// The design canvas is 640x1136, scaled to fit and centred, so the margins are split
 		// evenly. E.g. on a 1080x1920 screen, scaleX is 1.6875 and scaleY about 1.690, so the
-		// scale is 1.6875, the fitted height is 1917 and bridgeY is 1.5.
-		float bridgeX = ( displayWidth - mimWidth ) * 0.5f;
-		float bridgeY = ( displayHeight - mimHeight ) * 0.5f;
+		// scale is 1.6875, the fitted height is 1917 and marginY is 1.5.
+		float marginX = ( displayWidth - fitWidth ) * 0.5f;
+		float marginY = ( displayHeight - fitHeight ) * 0.5f;
 
 		// The frame's anchored position, in design units, becomes screen pixels. This assumes the
 		// frame is anchored at the bottom left of the design canvas.
-		rect.x = ch.anchoredPosition.x * mimScale + bridgeX;
-		rect.y = ch.anchoredPosition.y * mimScale + bridgeY;
-		rect.width = rect.width * mimScale;
-		rect.height = rect.height * mimScale;
+		rect.x = frame.anchoredPosition.x * fitScale + marginX;
+		rect.y = frame.anchoredPosition.y * fitScale + marginY;
+		rect.width = rect.width * fitScale;
+		rect.height = rect.height * fitScale;
 
 		PlacementData placement = _Global.Instance.getPlacement( posId);
 		int actorId = placement._actorId;
@@ -135,9 +135,9 @@ public class ScreenShot : MonoBehaviour
 		
 		string posKey = "POS";
 		Transform node = _ScreenShotAll.transform.FindChild( posKey );
-		RectTransform ch = node.GetComponent<RectTransform>();
+		RectTransform frame = node.GetComponent<RectTransform>();
 
-		Rect rect = ch.rect;
+		Rect rect = frame.rect;
 
 		float designWidth = 640f;
 		float designHeight = 1136f;
@@ -147,19 +147,19 @@ public class ScreenShot : MonoBehaviour
 		
 		float scaleX = displayWidth / designWidth;
 		float scaleY = displayHeight / designHeight;
-		float mimScale = ( scaleX < scaleY ) ? scaleX : scaleY;
-		float mimWidth = designWidth * mimScale;
-		float mimHeight = designHeight * mimScale;
+		float fitScale = ( scaleX < scaleY ) ? scaleX : scaleY;
+		float fitWidth = designWidth * fitScale;
+		float fitHeight = designHeight * fitScale;
 
-		float bridgeX = ( displayWidth - mimWidth ) * 0.5f;
-		float bridgeY = ( displayHeight - mimHeight ) * 0.5f;
+		float marginX = ( displayWidth - fitWidth ) * 0.5f;
+		float marginY = ( displayHeight - fitHeight ) * 0.5f;
 
 		// The same fit-and-centre mapping as the parts shot, applied to the single "POS" child of
 		// the all-scene frame.
-		rect.x = ch.anchoredPosition.x * mimScale + bridgeX;
-		rect.y = ch.anchoredPosition.y * mimScale + bridgeY;
-		rect.width = rect.width * mimScale;
-		rect.height = rect.height * mimScale;
+		rect.x = frame.anchoredPosition.x * fitScale + marginX;
+		rect.y = frame.anchoredPosition.y * fitScale + marginY;
+		rect.width = rect.width * fitScale;
+		rect.height = rect.height * fitScale;
 		
 		string filename = "AllYOSEI" + Utility.currentTimeSeconds() +".png";
         StartCoroutine( _takeScreenShot(rect, filename) );
@@ -245,8 +245,8 @@ public class ScreenShot : MonoBehaviour
 			// The directory is created before writing because persistentDataPath may return a
 			// subfolder that does not exist yet.
 			Directory.CreateDirectory( path );
-			DirectoryInfo diparent = new DirectoryInfo( path );
-			diparent.Attributes = FileAttributes.Directory;
+			DirectoryInfo dirInfo = new DirectoryInfo( path );
+			dirInfo.Attributes = FileAttributes.Directory;
 
 			// persistentDataPath returns a path ending in "/", so the file name is appended
 			// directly.
