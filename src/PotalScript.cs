@@ -126,8 +126,8 @@ public class PotalScript : MonoBehaviour
 		}
 
 
-		SpriteRenderer SR = _fade.GetComponent<SpriteRenderer> ();
-		Color col = SR.color;
+		SpriteRenderer fadeRenderer = _fade.GetComponent<SpriteRenderer> ();
+		Color col = fadeRenderer.color;
 
 		if (_step == 1) {
 			_fade.SetActive (true);
@@ -185,13 +185,13 @@ public class PotalScript : MonoBehaviour
 				_Global.Instance.SAVE (false);
 
 				//解析情報送信(ここでやる)
-				GameObject g = GameObject.Find ("GAv4");
+				GameObject gaObj = GameObject.Find ("GAv4");
 				// Find returns null when the analytics object is absent. The resulting exception
 				// is caught, so the fade still finishes.
 				try {
-					GoogleAnalyticsV4 GA = g.GetComponent<GoogleAnalyticsV4> ();
-					GA.LogScreen (s.name);
-					GA.DispatchHits ();
+					GoogleAnalyticsV4 ga = gaObj.GetComponent<GoogleAnalyticsV4> ();
+					ga.LogScreen (s.name);
+					ga.DispatchHits ();
 				} catch (System.Exception) {
 					Debug.Log ("Failed:not found GoogleAnalytics GameObject");
 				}
@@ -214,7 +214,7 @@ public class PotalScript : MonoBehaviour
 			_step = 0;
 		}
 
-		SR.color = col;
+		fadeRenderer.color = col;
 	}
 
 
@@ -338,20 +338,20 @@ public class PotalScript : MonoBehaviour
 		if (_lastPlayBgm == _playBgm) {
 			return;
 		}
-		AudioSource auto = GetComponent<AudioSource> ();
-		if (null == auto) {
+		AudioSource source = GetComponent<AudioSource> ();
+		if (null == source) {
 			return;
 		}
 
-		auto.volume = _Global.Instance.getBgmVolume ();
+		source.volume = _Global.Instance.getBgmVolume ();
 		if (_playBgm) {
-			if (!auto.isPlaying) {
-				auto.clip = _bgmClip;
-				auto.Play ();
+			if (!source.isPlaying) {
+				source.clip = _bgmClip;
+				source.Play ();
 			}
 		} else {
-			if (auto.isPlaying) {
-				auto.Stop ();
+			if (source.isPlaying) {
+				source.Stop ();
 			}
 
 		}
