@@ -128,7 +128,6 @@ public class Utility
 		try
 		{
 
-			string fp = Application.dataPath + "/Resources/" + filePath;
 			byte[] bytes = null;
 
 			// Resources.Load takes a path without an extension, so everything from the first dot
@@ -139,10 +138,9 @@ public class Utility
 			string s_buffer = Encoding.GetEncoding ( "UTF-8" ).GetString ( bytes );
 			
 			//余計な文字の削除（正規表現でやりたかったで）
-			string s_buffer2 = s_buffer;
 			// Colons are replaced with ";" before ":" is used as the key/value separator, so
 			// colons inside the data do not split fields.
-			s_buffer2 = s_buffer2.Replace("\r", string.Empty).Replace(":", ";").Replace( "～", "~").Trim();
+			string s_buffer2 = s_buffer.Replace("\r", string.Empty).Replace(":", ";").Replace( "～", "~").Trim();
 			
 			StringBuilder sb = new StringBuilder();
 			string[] ss_buffer = s_buffer2.Split(',');
