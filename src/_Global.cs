@@ -33,7 +33,7 @@ public class _Global : MonoBehaviour {
     private int _seal = 0;
     /** 貯めたシール数 */
     private int _TotalSeal = 0;
-    /** seal追加間隔 */
+    /** 加算待ちのシール数 */
     private int _addSeal = 9999;
     /** BGM */
     private float _bgmVolume = 0.0f;
@@ -274,19 +274,19 @@ public class _Global : MonoBehaviour {
     public PlacementData getPlacement(int pos)
     {
         // あるかな？
-        PlacementData comp;
+        PlacementData pd;
         // A miss creates an empty entry and stores it, so even a plain lookup adds a key that SAVE
         // will write.
-        if (_placement.TryGetValue(pos, out comp))
+        if (_placement.TryGetValue(pos, out pd))
         {
-            return comp;
+            return pd;
         }
 
         // なければ作ります
-        comp = new PlacementData();
-        _placement.Add(pos, comp);
+        pd = new PlacementData();
+        _placement.Add(pos, pd);
 
-        return comp;
+        return pd;
     }
 
     // ---
@@ -578,7 +578,7 @@ public class _Global : MonoBehaviour {
 		if (_ZukanPage < 0.0f) _ZukanPage = 0.0f;
 
 		_seal = _MyPrefs.GetInt("_seal", 0);
-        // A first load sets the interval to 1000, not to the field's starting value of 9999.
+        // A first load starts with 1000 pending seals, not the field's starting value of 9999.
         _addSeal = _MyPrefs.GetInt("_addSeal", 1000);
 		_bgmVolume = _MyPrefs.GetFloat("_bgmVolume", 0.5f);
 		_seVolume = _MyPrefs.GetFloat("_seVolume", 0.5f);
@@ -601,25 +601,25 @@ public class _Global : MonoBehaviour {
         for (int i = 0; i < loadCount; ++i)
         {
             int key = _MyPrefs.GetInt("_placement" + i + "_first", 0);
-            PlacementData load = new PlacementData();
-            load.LOAD(i);
-            _placement.Add(key, load);
+            PlacementData pd = new PlacementData();
+            pd.LOAD(i);
+            _placement.Add(key, pd);
         }
 
         // 通常フードくんは一つだけはいたはず
-        PlacementData comp = getPlacement(0);
-        if (!comp.getAppend())
+        PlacementData foodSlot = getPlacement(0);
+        if (!foodSlot.getAppend())
         {
-            comp.AppendON();
-            comp._actorId = 0;
-            comp._anime = 0;
-            comp._animeTimer = 0;
-            comp._catchState = 0;
-            comp._lastChkTimer = 0;
-            comp._lostId = 0;
-            comp._spriteName = "food01_1";
-            comp._timerId = 0;
-            comp._waitTimer = 0;
+            foodSlot.AppendON();
+            foodSlot._actorId = 0;
+            foodSlot._anime = 0;
+            foodSlot._animeTimer = 0;
+            foodSlot._catchState = 0;
+            foodSlot._lastChkTimer = 0;
+            foodSlot._lostId = 0;
+            foodSlot._spriteName = "food01_1";
+            foodSlot._timerId = 0;
+            foodSlot._waitTimer = 0;
         }
 
         // On the first load there is no saved value, so the current time becomes the start time.
