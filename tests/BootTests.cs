@@ -9,7 +9,7 @@ public class BootTests
     const string Menu = "root/UI/COMMON_MENU/Visual";
 
     [Fact]
-    public void G1_boot_fades_to_main_saves_on_pause_and_quit_and_a_restart_keeps_progress()
+    public void Boot_fades_to_main_saves_on_pause_and_quit_and_a_restart_keeps_progress()
     {
         using var game = new Game();
         game.ToMain();
@@ -42,7 +42,7 @@ public class BootTests
     }
 
     [Fact]
-    public void G2_help_pages_show_one_per_tap_on_the_first_run_and_again_from_the_menu()
+    public void Help_pages_show_one_per_tap_on_the_first_run_and_again_from_the_menu()
     {
         using var game = new Game();
         game.ToMain();
@@ -60,7 +60,7 @@ public class BootTests
     }
 
     [Fact]
-    public void G3_menu_goes_to_the_shops_and_the_catalogue_and_escape_asks_before_quitting()
+    public void Menu_goes_to_the_shops_and_the_catalogue_and_escape_asks_before_quitting()
     {
         using var game = new Game();
         game.ToMain();
@@ -84,7 +84,7 @@ public class BootTests
     }
 
     [Fact]
-    public void G4_settings_change_the_volumes_close_restores_them_and_save_keeps_them()
+    public void Settings_change_the_volumes_close_restores_them_and_save_keeps_them()
     {
         using var game = new Game();
         game.ToMain();

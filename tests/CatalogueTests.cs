@@ -9,7 +9,7 @@ public class CatalogueTests
     const string Parts = "root/ScrollView/Viewport/Content/Parts(Clone)";
 
     [Fact]
-    public void G12_catalogue_lists_actors_in_sort_order_with_completion_and_a_detail_dialog()
+    public void Catalogue_lists_actors_in_sort_order_with_completion_and_a_detail_dialog()
     {
         using var game = new Game();
         game.ToMain();
@@ -47,7 +47,7 @@ public class CatalogueTests
     }
 
     [Fact]
-    public void G13_a_slot_shot_is_saved_in_the_storage_folder_and_shared_and_a_whole_shot_can_be_discarded()
+    public void A_slot_shot_is_saved_in_the_storage_folder_and_shared_and_a_whole_shot_can_be_discarded()
     {
         using var game = new Game();
         game.ToMain();
@@ -88,7 +88,7 @@ public class CatalogueTests
     }
 
     [Fact]
-    public void G14_album_shows_the_chosen_actors_shots_two_a_part_or_an_empty_page()
+    public void Album_shows_the_chosen_actors_shots_two_a_part_or_an_empty_page()
     {
         using var game = new Game();
         byte[] png = new Texture2D(4, 3).EncodeToPNG();

@@ -13,7 +13,7 @@ public class DataTests
     }
 
     [Fact]
-    public void L1_table_loader_keys_rows_by_id_keeps_the_first_filters_with_chk_and_is_empty_without_a_file()
+    public void Table_loader_keys_rows_by_id_keeps_the_first_filters_with_chk_and_is_empty_without_a_file()
     {
         using var game = new Game("AdtechStudio");
         var rows = new _CsvContainer<_CsvActor>("csv/rows.csv");

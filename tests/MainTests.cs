@@ -7,7 +7,7 @@ public class MainTests
     static MainRoot Main => GameObject.Find("root").GetComponent<MainRoot>();
 
     [Fact]
-    public void G7_an_actor_from_the_item_table_arrives_when_the_timer_ends_and_is_drawn_animated()
+    public void An_actor_from_the_item_table_arrives_when_the_timer_ends_and_is_drawn_animated()
     {
         using var game = new Game();
         game.ToMain();
@@ -66,7 +66,7 @@ public class MainTests
     }
 
     [Fact]
-    public void G8_a_tapped_actor_is_caught_and_its_petals_add_seals_that_the_counter_folds_in_at_its_clip_end()
+    public void A_tapped_actor_is_caught_and_its_petals_add_seals_that_the_counter_folds_in_at_its_clip_end()
     {
         using var game = new Game();
         game.ToMain();
@@ -116,7 +116,7 @@ public class MainTests
     }
 
     [Fact]
-    public void G9_the_more_game_shows_its_pictures_and_either_button_ends_in_success_or_failure()
+    public void The_more_game_shows_its_pictures_and_either_button_ends_in_success_or_failure()
     {
         using var game = new Game();
         game.ToMain();
@@ -150,7 +150,7 @@ public class MainTests
     }
 
     [Fact]
-    public void G10_the_pheromone_opens_the_queen_whose_video_ends_every_waiting_timer()
+    public void The_pheromone_opens_the_queen_whose_video_ends_every_waiting_timer()
     {
         using var game = new Game();
         game.ToMain();
@@ -177,7 +177,7 @@ public class MainTests
     }
 
     [Fact]
-    public void G11_the_ad_prompt_shows_an_owned_actor_and_leads_to_the_nend_interstitial_or_the_end_panel()
+    public void The_ad_prompt_shows_an_owned_actor_and_leads_to_the_nend_interstitial_or_the_end_panel()
     {
         using var game = new Game();
         game.ToMain();

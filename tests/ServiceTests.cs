@@ -6,7 +6,7 @@ using Xunit;
 public class ServiceTests
 {
     [Fact]
-    public void G15_ad_requests_before_the_ad_object_starts_are_replayed_and_clicks_pause_and_quit_reach_the_sdks()
+    public void Ad_requests_before_the_ad_object_starts_are_replayed_and_clicks_pause_and_quit_reach_the_sdks()
     {
         using var game = new Game();
         AdBanner.openBanner(0);
@@ -49,7 +49,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void G16_share_wrappers_pass_the_service_and_fall_back_to_facebook()
+    public void Share_wrappers_pass_the_service_and_fall_back_to_facebook()
     {
         using var game = new Game();
         PotalScript.share("hello", "http://example.test/");
@@ -61,7 +61,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void S1_push_sample_sets_and_deletes_tags_and_logs_what_the_android_side_sends_back()
+    public void Push_sample_sets_and_deletes_tags_and_logs_what_the_android_side_sends_back()
     {
         using var game = new Game("LogPushExample");
         game.Frames(1);
@@ -85,7 +85,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void S2_adtech_screen_buttons_make_their_plugin_calls()
+    public void Adtech_screen_buttons_make_their_plugin_calls()
     {
         using var game = new Game("AdtechStudio");
         foreach (string label in new[] { "launchIfNeeded", "setObject", "sendNoParam", "send", "sendBool", "sendInt", "sendNSArray", "sendNSDictionary" })

@@ -7,7 +7,7 @@ public class ShopTests
     const string Rows = "root/ScrollView/Viewport/Content/Parts(Clone)";
 
     [Fact]
-    public void G5_food_shop_lists_pages_keeps_its_page_and_sells_or_says_there_are_not_enough_seals()
+    public void Food_shop_lists_pages_keeps_its_page_and_sells_or_says_there_are_not_enough_seals()
     {
         using var game = new Game();
         game.ToMain();
@@ -44,7 +44,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void G5_placing_food_draws_it_in_the_food_slot_and_placing_a_park_changes_the_background()
+    public void Placing_food_draws_it_in_the_food_slot_and_placing_a_park_changes_the_background()
     {
         using var game = new Game();
         game.ToMain();
@@ -66,7 +66,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void G6_item_shop_sells_and_places_an_item_in_a_free_slot_with_its_timer()
+    public void Item_shop_sells_and_places_an_item_in_a_free_slot_with_its_timer()
     {
         using var game = new Game();
         game.ToMain();
