@@ -140,7 +140,7 @@ public class ALBUMsceneScript : MonoBehaviour
 			float x=scroll.horizontalNormalizedPosition*_fullWidth;
 			// Rounds to the nearest page start, and the speed 0.5 eases half the remaining
 			// distance each frame while the pointer is up.
-			float tar=(float)((int)((x + _pageWidth * 0.5f) / _pageWidth)) * _pageWidth;
+			float tar=(int)((x + _pageWidth * 0.5f) / _pageWidth) * _pageWidth;
 			tar=(_fullWidth<tar)?_fullWidth:tar;
 			x+=(tar-x)*speed;
 			scroll.horizontalNormalizedPosition=(0<_fullWidth)?x/_fullWidth:0;
