@@ -305,14 +305,14 @@ public class Utility
 			path += "/";
 		}
 		
-		using ( AndroidJavaObject obj_MediaStorageDirectory = new AndroidJavaObject( "java.io.File", path ) )
+		using ( AndroidJavaObject obj_File = new AndroidJavaObject( "java.io.File", path ) )
 		{
-			if( !obj_MediaStorageDirectory.Call< bool >( "canWrite" ) )
+			if( !obj_File.Call< bool >( "canWrite" ) )
 			{
 				return null;
 			}
 			
-			if( !obj_MediaStorageDirectory.Call< bool >( "canRead" ) )
+			if( !obj_File.Call< bool >( "canRead" ) )
 			{
 				return null;
 			}

@@ -54,11 +54,11 @@ public class _MyPrefs
 	static private string encDictionary<T1, T2>(Dictionary<T1, T2> buffer)
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		foreach (var keyedit in buffer)
+		foreach (var pair in buffer)
 		{
 			// Example: a key "a=b" is written as "a-*EQULE*-b" before the pair is appended.
-			var k1 = keyedit.Key.ToString().Replace("=", EQULE_TAG).Replace(",", COMMA_TAG);
-			var k2 = keyedit.Value.ToString().Replace("=", EQULE_TAG).Replace(",", COMMA_TAG);
+			var k1 = pair.Key.ToString().Replace("=", EQULE_TAG).Replace(",", COMMA_TAG);
+			var k2 = pair.Value.ToString().Replace("=", EQULE_TAG).Replace(",", COMMA_TAG);
 			sb.Append(k1);
 			sb.Append("=");
 			sb.Append(k2);
@@ -84,10 +84,10 @@ public class _MyPrefs
 
 		string text = dec(base64Text);
 		// The trailing comma leaves an empty last token, and the length check below skips it.
-		string[] tokenEdits = text.Split(',');
-		foreach (string tokenedit in tokenEdits)
+		string[] pairs = text.Split(',');
+		foreach (string pair in pairs)
 		{
-			string[] token = tokenedit.Split('=');
+			string[] token = pair.Split('=');
 			if (token.Length != 2)
 			{
 				continue;
@@ -175,17 +175,17 @@ public class _MyPrefs
 	{
 		string text = GetString("[dic]" + key, string.Empty);
 		var newDic = decDictionary<T1, T2>(text);
-		foreach (var keyedit in newDic)
+		foreach (var pair in newDic)
 		{
 			T2 val;
 			// Decoded entries overwrite matching keys in the caller's dictionary. Other keys in it
 			// are left as they are.
-			if (dic.TryGetValue(keyedit.Key, out val))
+			if (dic.TryGetValue(pair.Key, out val))
 			{
-				dic[keyedit.Key] = keyedit.Value;
+				dic[pair.Key] = pair.Value;
 			}
 			else {
-				dic.Add(keyedit.Key, keyedit.Value);
+				dic.Add(pair.Key, pair.Value);
 			}
 		}
     }
